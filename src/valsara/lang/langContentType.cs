@@ -1,0 +1,22 @@
+namespace Valsara.lang {
+
+	/// <summary>
+	/// resorses type
+	/// </summary>
+	public enum langContentType {
+		/// <summary>
+		/// setting file
+		/// </summary>
+		setting ,
+
+		/// <summary>
+		/// txt file
+		/// </summary>
+		txt ,
+
+		/// <summary>
+		/// sprite file
+		/// </summary>
+		sprite ,
+	}
+}
