@@ -50,8 +50,7 @@ public class dataManager: MonoBehaviour
 
   /// <summary>
   /// Maps contentsType to the Resources subfolder used by every loader below. story and subStory
-  /// share the "story" folder and are told apart by file name ("story/main" and "story/sub"). A
-  /// contentsType with no entry here makes the loaders throw KeyNotFoundException.
+  /// share the "story" folder and are told apart by file name ("story/main" and "story/sub").
   /// </summary>
   public static readonly Dictionary<int, string> resoucePath = new Dictionary<int, string>()
   {
@@ -68,6 +67,8 @@ public class dataManager: MonoBehaviour
 
     {(int)contentsType.interior,"interior"},
     {(int)contentsType.other,"other"},
+    {(int)contentsType.ghost,"ghost"},
+    {(int)contentsType.empty,"empty"},
   };
 
   // ゲームで消費する食べ物
@@ -194,6 +195,11 @@ public class dataManager: MonoBehaviour
     // setUpdefaultSaveData treats as first launch.
     saveObj = load<saveData>();
     systemSaveObj = load<systemData>();
+
+    if(isResetSaveData)
+    {
+      resetSaveData();
+    }
 
     // デフォルトのセーブデータのセットアップに走る
     isFirstAcessApp = setUpdefaultSaveData();

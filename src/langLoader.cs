@@ -22,6 +22,7 @@ public class langLoader<T> where T : Object{
 	    // The callback runs immediately with the current language's asset. Resources.Load gives
 	    // null when the path holds nothing.
 	    this.callBack(this.getData());
+	    SingletonMonoBehaviour<languageManager>.Instance.OnChangeLangage += this.changeTxt;
 	}
 
     private void changeTxt(SystemLanguage lang, int langIdx)

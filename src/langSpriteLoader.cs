@@ -26,6 +26,7 @@ public class langSpriteLoader : MonoBehaviour, IAutolangSpriteLoader{
 		{
 			this.sRender = this.GetComponent<SpriteRenderer>();
 		}
+		SingletonMonoBehaviour<languageManager>.Instance.setLoader(this);
 	}
 
 	// Use this for initialization

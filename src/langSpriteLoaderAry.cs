@@ -12,6 +12,7 @@ public class langSpriteLoaderAry{
 		// to the caller.
 		this.souces = souces;
 	    this.change(SingletonMonoBehaviour<languageManager>.Instance.langage, SingletonMonoBehaviour<languageManager>.Instance.langageIdx);
+	    SingletonMonoBehaviour<languageManager>.Instance.OnChangeLangage += this.change;
 	}
 
 	private void change(SystemLanguage lang, int langIdx)

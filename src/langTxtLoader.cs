@@ -20,6 +20,7 @@ public class langTxtLoader : MonoBehaviour, IAutolangTxtLoader{
 		this.txtRender = this.GetComponent<Text>();
 	    // Captured before any scaling, so every change scales from the prefab's size.
 	    this.originalFontSize = this.txtRender.fontSize;
+	    SingletonMonoBehaviour<languageManager>.Instance.setLoader(this);
 	}
 
 	// Use this for initialization

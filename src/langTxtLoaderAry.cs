@@ -14,6 +14,7 @@ public class langTxtLoaderAry{
 		// setting.
 		this.souces = souces;
 	    this.change(SingletonMonoBehaviour<languageManager>.Instance.langage, SingletonMonoBehaviour<languageManager>.Instance.langageIdx);
+	    SingletonMonoBehaviour<languageManager>.Instance.OnChangeLangage += this.change;
 	}
 
 	private void change(SystemLanguage lang, int langIdx)

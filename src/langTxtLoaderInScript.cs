@@ -14,6 +14,7 @@ public class langTxtLoaderInScript {
 		// Fetches only while the cache is empty. Afterwards the stored string is returned as is.
 		if (this.txt == string.Empty)
 		{
+			SingletonMonoBehaviour<languageManager>.Instance.OnChangeLangage += this.change;
 			this.change(SingletonMonoBehaviour<languageManager>.Instance.langage, SingletonMonoBehaviour<languageManager>.Instance.langageIdx);
 		}
 	    return this.txt;

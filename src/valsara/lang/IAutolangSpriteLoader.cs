@@ -1,5 +1,5 @@
 using UnityEngine;
-namespace Valsara.lang {
+namespace valsara.lang {
 	/// <summary>
 	/// sprite load
 	/// </summary>

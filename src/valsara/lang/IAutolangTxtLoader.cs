@@ -1,7 +1,7 @@
 using UnityEngine;
 using Valsara.lang;
 using UnityEngine.UI;
-namespace Valsara.lang {
+namespace valsara.lang {
 	/// <summary>
 	/// txt load
 	/// </summary>

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-namespace Valsara.lang {
+namespace valsara.lang {
 	/// <summary>
 	/// SystemLanguage
 	/// </summary>

@@ -1,4 +1,4 @@
-namespace Valsara.lang {
+namespace valsara.lang {
 
 	/// <summary>
 	/// resorses type

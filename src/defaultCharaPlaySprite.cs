@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// はじめのキャラのいつものスプライトデータ(インスペクターで設定)
+/// </summary>
+public class defaultCharaPlaySprite : ScriptableObject
+{
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// ゲーム全体の進行。お金、イベント、時間の停止、チュートリアル
+/// </summary>
+public class gameManager : MonoBehaviour
+{
+    public static gameManager instance { get; private set; }
+
+    // イベント=====
+    public NewEvent newEvent = new NewEvent();
+    public BuyEvent buyEvent = new BuyEvent();
+    public LevelUpEvent levelUpEvent = new LevelUpEvent();
+    public LevelStateEvent levelStateEvent = new LevelStateEvent();
+    public StopTimeEvent stopTimeEvent = new StopTimeEvent();
+    // 毎フレーム呼ばれる
+    public UnityEvent myUpdate = new UnityEvent();
+
+    // 2周目シェアサービスに使っているお話の番号
+    public int sharaServiceSecondStoryID;
+
+    // 所持コインの表示
+    [SerializeField]
+    private Text moneyTxt;
+
+    // 前回アプリを閉じてから開くまでの秒数
+    public int closeToOpenSeconds { get; private set; }
+
+    public int money
+    {
+        get { return dataManager.instance.saveObj.money; }
+    }
+
+    void Awake()
+    {
+        instance = this;
+        setCloseToOpenSeconds();
+    }
+
+    void Start()
+    {
+        showMoney();
+    }
+
+    void Update()
+    {
+        myUpdate.Invoke();
+    }
+
+    /// <summary>
+    /// お金を増やして(減らして)、残高を表示する
+    /// </summary>
+    public void addAndShowMoney(int add, bool isShow = true)
+    {
+        dataManager.instance.saveObj.money += add;
+
+        if (isShow)
+        {
+            showMoney();
+        }
+    }
+
+    void showMoney()
+    {
+        moneyTxt.text = money.ToString("#,0");
+    }
+
+    /// <summary>
+    /// 時間を止める(お話やポップアップの間)
+    /// </summary>
+    public void stopTime(bool isStop)
+    {
+        stopTimeEvent.Invoke(isStop);
+    }
+
+    /// <summary>
+    /// チュートリアルの段階をセーブデータに記録する
+    /// </summary>
+    public void tutorial(tutorialType type, int id)
+    {
+        var save = dataManager.instance.saveObj;
+
+        switch (type)
+        {
+            case tutorialType.buyItem:
+                // アイテムを買うところまでは、まだチュートリアル中
+                break;
+
+            case tutorialType.noGohan:
+                // ご飯が空になった時のヒントは最初の2回だけ
+                save.noGohan++;
+                if (save.noGohan == 1)
+                {
+                    commentManager.instance.showComment(nekoLangs.COMENT_HINT_GOHAN1.load());
+                }
+                else if (save.noGohan == 2)
+                {
+                    commentManager.instance.showComment(nekoLangs.COMENT_HINT_GOHAN2.load());
+                }
+                break;
+
+            case tutorialType.endTutorial:
+                save.hasTutorial = false;
+                break;
+
+            case tutorialType.finishFirstStory:
+                save.finishFirstStory = true;
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 2周目のお話ボタンはもう出さない
+    /// </summary>
+    public void uCanWatchSecondStoryBtn_neverShow()
+    {
+        dataManager.instance.saveObj.showSecondStoryBtn = false;
+    }
+
+    void setCloseToOpenSeconds()
+    {
+        var closeTime = dataManager.instance.systemSaveObj.closeAppTime;
+        closeToOpenSeconds = 0;
+
+        if (!string.IsNullOrEmpty(closeTime))
+        {
+            var span = DateTime.Now - DateTime.Parse(closeTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            closeToOpenSeconds = Math.Max(0, (int)span.TotalSeconds);
+        }
+    }
+
+    /// <summary>
+    /// 閉じた時刻を書いておいて、開いた時に離れていた時間を数える
+    /// </summary>
+    void OnApplicationPause(bool isPause)
+    {
+        if (isPause)
+        {
+            dataManager.instance.systemSaveObj.closeAppTime = DateTime.Now.ToString("o", CultureInfo.InvariantCulture);
+            dataManager.instance.saveSystemData();
+        }
+        else
+        {
+            setCloseToOpenSeconds();
+        }
+    }
+}

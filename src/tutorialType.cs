@@ -1,0 +1,10 @@
+/// <summary>
+/// チュートリアルの段階
+/// </summary>
+public enum tutorialType
+{
+    buyItem,
+    noGohan,
+    endTutorial,
+    finishFirstStory,
+}
