@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using valsara.itemState;
 
 /// <summary>
 /// Places items on positions. It sends each arriving character to an item position or an interior,
@@ -82,6 +83,11 @@ public class field_itemManager : MonoBehaviour {
         hasItems.Clear();
 
         mainBtn.OnClickStoreBtn += clickStoreBtnEvent;
+    }
+
+    void OnApplicationPause(bool isPause)
+    {
+        if (!isPause) StartCoroutine(load());
     }
 
     public IEnumerator load()

@@ -21,9 +21,27 @@ public class fieldSean : MonoBehaviour
     // 「new」のバッジ(tag は new)
     public GameObject newIconPanel;
 
+    // 部屋の設定=====
+    public int CTP_playItemCount;           // 起動時に遊び終わっていたことにする回数
+    public int PlayTime = 20;               // アイテムで遊ぶ秒数
+    public int EatTime = 15;                // 一皿食べる秒数
+    public int PlayInteriorTime = 10;       // インテリアで遊ぶ秒数
+    public float GostMoveSpeed = 4f;        // おばけの速さ
+    public int soonMaxCharaCount = 8;       // これ以上いると部屋がいっぱいになりそう
+
+    public field_setFood SetFoodManager;
+
     void Awake()
     {
         instance = this;
+    }
+
+    /// <summary>
+    /// 部屋がねこでいっぱいになりそうか
+    /// </summary>
+    public bool isSoonMaxChara()
+    {
+        return GameObject.FindGameObjectsWithTag("chara").Length >= soonMaxCharaCount;
     }
 
     /// <summary>

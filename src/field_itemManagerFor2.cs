@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using valsara.itemState;
 
 /// <summary>
 /// Applies a bought item by its type. Type 1 sets the table, type 2 changes the room look, and type

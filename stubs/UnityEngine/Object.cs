@@ -144,6 +144,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Cloner.FillDefaults(c);
             components.Add(c);
             if (c is MonoBehaviour mb) PlayerLoop.behaviours.Add(mb);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -304,6 +305,24 @@ namespace UnityEngine
             }
             typeof(GameObject).GetField("active", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go, source.activeSelf);
             return go;
+        }
+
+        /// <summary>
+        /// A scene's components come from the serializer: serialized events, lists, arrays and
+        /// [Serializable] objects are never null there.
+        /// </summary>
+        internal static void FillDefaults(Component c)
+        {
+            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(c) != null) continue;
+                    var type = f.FieldType;
+                    if (type.IsArray) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (!type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type != typeof(string)
+                        && (type.IsSerializable || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))))
+                        f.SetValue(c, New(type));
+                }
         }
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)

@@ -1,0 +1,9 @@
+/// <summary>
+/// インテリアの中の場所
+/// </summary>
+public enum interiorPositionType
+{
+    left,
+    right,
+    bottom,
+}
