@@ -1,4 +1,5 @@
 using UnityEngine;
+using valsara.itemState;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using valsara.itemState;
 using UnityEngine.UI;
 using valsara.inDirectoryCreateScriptable;
 

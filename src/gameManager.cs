@@ -3,6 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using VoxelBusters.NativePlugins;
 
 /// <summary>
 /// ゲーム全体の進行。お金、イベント、時間の停止、チュートリアル
@@ -23,6 +24,21 @@ public class gameManager : MonoBehaviour
     // 2周目シェアサービスに使っているお話の番号
     public int sharaServiceSecondStoryID;
 
+    [SerializeField]
+    private levelUpPopUp levelUpPopUp;
+    [SerializeField]
+    private storyBord storyBord;
+    [SerializeField]
+    private sherePopUp sherePopUp;
+    // シェアするアプリを選ぶ箱
+    [SerializeField]
+    private GameObject shareChooseBoxPrefab;
+
+    // ねこをシェアした時にもらえるコイン
+    public int CharaSharePrice = 100;
+
+    public socialShare shareManger = new socialShare();
+
     // 所持コインの表示
     [SerializeField]
     private Text moneyTxt;
@@ -39,6 +55,7 @@ public class gameManager : MonoBehaviour
     {
         instance = this;
         setCloseToOpenSeconds();
+        levelUpEvent.AddListener((state, level) => levelUpPopUp.init(level));
     }
 
     void Start()
@@ -87,7 +104,8 @@ public class gameManager : MonoBehaviour
         switch (type)
         {
             case tutorialType.buyItem:
-                // アイテムを買うところまでは、まだチュートリアル中
+                // アイテムを買ったらレベルの条件を進める
+                dataManager.instance.checkLevelUp(levelDataGoal.item, 1, true);
                 break;
 
             case tutorialType.noGohan:
@@ -111,6 +129,88 @@ public class gameManager : MonoBehaviour
                 save.finishFirstStory = true;
                 break;
         }
+    }
+
+    public void showStory(int id)
+    {
+        storyBord.setStoryAndShow(id, contentsType.story);
+    }
+
+    public void showSubStory(int id)
+    {
+        storyBord.setStoryAndShow(id, contentsType.subStory);
+    }
+
+    /// <summary>
+    /// シェアするアプリを選んでもらって、まんがをシェアする。シェアできたら記録して callBack
+    /// </summary>
+    public void socialShareChoser(Action callBack)
+    {
+        var box = Instantiate(shareChooseBoxPrefab).GetComponent<shareChooseBox>();
+        var save = dataManager.instance.saveObj;
+        string text = dataManager.instance.shareCharaTxt[save.mangaIndex[0]];
+        string photoPath = $"{Application.streamingAssetsPath}/{languageManager.Instance.langage}/chara/share_{save.mangaIndex[0]}.png";
+
+        box.clickEvent += (type) =>
+        {
+            box.nowLoading(true);
+            shareManger.setDifferentContents(type, text, photoPath);
+            shareManger.share(text, photoPath, result =>
+            {
+                box.nowLoading(false);
+                if (result.IsSucceeded)
+                {
+                    save.endSocialShare = true;
+                    box.destroyBox();
+                    callBack();
+                }
+            });
+        };
+    }
+
+    /// <summary>
+    /// 評価のお願い(RateMyAppAdvanced に聞いてから出す)。出せたら記録して callBack
+    /// </summary>
+    public void hyoukaChoser(Action callBack)
+    {
+        if (NPBinding.Utility.RateMyApp.AskForReview())
+        {
+            dataManager.instance.saveObj.endReview = true;
+            callBack();
+        }
+    }
+
+    /// <summary>
+    /// シェアしてコインをもらうお願い
+    /// </summary>
+    public void shareSpecialPopUp()
+    {
+        sherePopUp.setUpAndShow(nekoLangs.SHARE_GET_COIN_TITLE.load() + "\n" + string.Format(nekoLangs.SHARE_GET_COIN_CONTENT.load(), CharaSharePrice),
+            nekoLangs.SHARE_BTN_TITLE.load(), () =>
+            {
+                sherePopUp.hide();
+                socialShareChoser(() => thanks(nekoLangs.LANG_SHARE_GET_COIN_END.load()));
+            });
+    }
+
+    /// <summary>
+    /// 評価してコインをもらうお願い
+    /// </summary>
+    public void hyoukaSpecialPopUp()
+    {
+        sherePopUp.setUpAndShow(nekoLangs.HYOUKA_GET_COIN_TITLE.load() + "\n" + string.Format(nekoLangs.HYOUKA_GET_COIN_CONTENT.load(), CharaSharePrice),
+            nekoLangs.HYOUKA_BTN_TITLE.load(), () =>
+            {
+                sherePopUp.hide();
+                hyoukaChoser(() => thanks(nekoLangs.HYOUKA_GET_COIN_END.load()));
+            });
+    }
+
+    void thanks(string txt)
+    {
+        addAndShowMoney(CharaSharePrice);
+        yesNobox.instance.setText(txt, nekoLangs.COMMON_CLOSE.load());
+        yesNobox.instance.setActive(true);
     }
 
     /// <summary>

@@ -5,6 +5,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using valsara;
+using valsara.itemState;
+using inDirectoryCreateScriptable = valsara.inDirectoryCreateScriptable;
 
 /// <summary>
 /// Shop panel with four catalogues (items, interiors, item2, food). Each has a slot array, a

@@ -125,7 +125,8 @@ public class RoomTests
         Assert.Equal(scene.Find<Transform>("itemPos0Play").position, cat.transform.position);
 
         Game.Run(scene, "wait 2.5");
-        Assert.Equal(1, gameManager.instance.money);
+        int visit = dataManager.instance.foodState.param[0].money;
+        Assert.Equal(visit, gameManager.instance.money);
         Assert.Equal(1, scene.Find<field_food>("bowl1_1").getEatCount());
         Game.Run(scene, "wait 2");
         Assert.False(cat);
@@ -135,7 +136,7 @@ public class RoomTests
         Game.Run(scene, "pause");
         dataManager.instance.systemSaveObj.closeAppTime = DateTime.Now.AddSeconds(-60).ToString("o");
         Game.Run(scene, "resume", "wait 0.1");
-        Assert.Equal(2, gameManager.instance.money);
+        Assert.Equal(2 * visit, gameManager.instance.money);
         Assert.Empty(GameObject.FindGameObjectsWithTag("chara"));
     }
 

@@ -144,7 +144,7 @@ namespace UnityEngine
     {
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal class Timer { public float at; public Component target; public string method; }
+        internal class Timer { public float at; public Component target; public string method; public Action action; }
         internal static readonly List<Timer> timers = new List<Timer>();
         public const float FrameSeconds = 1f / 30f;
 
@@ -164,7 +164,8 @@ namespace UnityEngine
             foreach (var t in timers.Where(t => t.at <= Time.time + 1e-4f).ToArray())
             {
                 timers.Remove(t);
-                if (t.target && t.target.gameObject.activeInHierarchy) t.target.SendMessage(t.method);
+                if (t.action != null) t.action();
+                else if (t.target && t.target.gameObject.activeInHierarchy) t.target.SendMessage(t.method);
             }
             foreach (var b in behaviours.ToArray())
                 foreach (var c in b.coroutines.Where(c => c.endOfFrame).ToArray())
@@ -174,6 +175,12 @@ namespace UnityEngine
                 }
             Input.keysDown.Clear();
             DestroyPending();
+        }
+
+        /// <summary>For the stand-ins of outside services: an answer that comes later in game time.</summary>
+        public static void Schedule(float seconds, Action action)
+        {
+            timers.Add(new Timer { at = Time.time + seconds, action = action });
         }
 
         /// <summary>Runs frames for the given seconds of real time.</summary>

@@ -148,6 +148,9 @@ namespace UnityEngine
         public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
+        /// <summary>No browser here: the address is logged.</summary>
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+
         static SystemLanguage FromCulture(CultureInfo c)
         {
             switch (c.TwoLetterISOLanguageName)

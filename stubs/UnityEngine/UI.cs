@@ -117,6 +117,7 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
+        public bool horizontal = true;
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition = 1;
     }
