@@ -13,7 +13,6 @@ public partial class Scene
 
     void BuildField()
     {
-        field_interior_ghost.cacheObj.Clear();
         var field = Make("Field", root.transform);
         var data = Find<dataManager>("dataManager");
         data.charaSprite = Resources.Load<chara_spriteData>("chara/chara_spriteData");

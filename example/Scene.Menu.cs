@@ -32,7 +32,7 @@ public partial class Scene
         store.itemPrefab = Icons<menuPanelIcons>("itemIcon", store.gameObject, 4);
         store.interiorPrefab = Icons<menuPanelIcons>("interiorIcon", store.gameObject, 3);
         store.foodPrefab = Icons<menuPanelIcons>("foodIcon", store.gameObject, 2);
-        store.itemPrefab2 = Icons<menuPanelIcons>("item2Icon", store.gameObject, 5);
+        store.itemPrefab2 = Icons<menuPanelIcons>("item2Icon", store.gameObject, 6);
         Set(store, "popUp", Contents<createItemPopUp>("itemPopUp"));
         Set(store, "interiorPopUp", Contents<createInteriorPopUp>("interiorPopUp"));
         Set(store, "popUpFood", Contents<createFoodPopUp>("foodPopUp"));
@@ -85,8 +85,6 @@ public partial class Scene
         BuildStories(canvas);
 
         Set(menu, "storePanel", store);
-        Set(menu, "openBtns", new[] { Make("charaBtn", main.transform, typeof(Button)).GetComponent<Button>(), Make("storyBtn", main.transform, typeof(Button)).GetComponent<Button>() });
-        Set(menu, "panels", new menuPanel[] { Find<charaPanel>("charaPanel"), Find<storyPanel>("storyPanel"), store });
     }
 
     // ---- menu building helpers ----

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
@@ -39,6 +40,20 @@ public class gameManager : MonoBehaviour
 
     public socialShare shareManger = new socialShare();
 
+    // 課金=====
+    public static bool USE_IAP = true;
+    // ストアの商品ID。0はチラシ、1から3はコイン
+    public string[] BuyItemsIAP = new string[] { "neko.flyer3", "neko.coin500", "neko.coin1200", "neko.coin3000" };
+    // 一回買うともらえるチラシの数
+    public int BuyFliyerMaxCount = 3;
+    // 無料のチラシが次に使えるまでの秒数
+    public int MaxFreeFlayerTime = 300;
+
+    // UIを触っている(スクロール中など)
+    public bool isShowUI;
+
+    private Coroutine flyerCountDownCoroutine;
+
     // 所持コインの表示
     [SerializeField]
     private Text moneyTxt;
@@ -61,6 +76,13 @@ public class gameManager : MonoBehaviour
     void Start()
     {
         showMoney();
+
+        // 無料チラシの待ち時間の続き(閉じていた間の分は進める)
+        var flyerTime = dataManager.instance.systemSaveObj.freeFlayerTime;
+        if (flyerTime > 0)
+        {
+            flyerCountDown(Math.Max(0, flyerTime - closeToOpenSeconds));
+        }
     }
 
     void Update()
@@ -211,6 +233,41 @@ public class gameManager : MonoBehaviour
         addAndShowMoney(CharaSharePrice);
         yesNobox.instance.setText(txt, nekoLangs.COMMON_CLOSE.load());
         yesNobox.instance.setActive(true);
+    }
+
+    /// <summary>
+    /// 秒を mm:ss に
+    /// </summary>
+    public string secondToTimeFormat(int seconds)
+    {
+        seconds = Math.Max(0, seconds);
+        return string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
+    }
+
+    /// <summary>
+    /// 無料チラシの待ち時間を1秒ずつ -1 まで減らす。マイナスを渡すと最初(MaxFreeFlayerTime)から
+    /// </summary>
+    public void flyerCountDown(int seconds)
+    {
+        dataManager.instance.systemSaveObj.freeFlayerTime = seconds < 0 ? MaxFreeFlayerTime : seconds;
+
+        if (flyerCountDownCoroutine != null)
+        {
+            StopCoroutine(flyerCountDownCoroutine);
+        }
+        flyerCountDownCoroutine = StartCoroutine(countDown());
+    }
+
+    IEnumerator countDown()
+    {
+        var wait = new WaitForSeconds(1f);
+
+        while (dataManager.instance.systemSaveObj.freeFlayerTime > -1)
+        {
+            yield return wait;
+            dataManager.instance.systemSaveObj.freeFlayerTime--;
+        }
+        flyerCountDownCoroutine = null;
     }
 
     /// <summary>
