@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class NativeMessenger
 {
-    public static string lastAlert { get; private set; }
+    public static string lastAlert;
 
     public static void ShowAlert(string message, Action closed)
     {

@@ -1,5 +1,6 @@
 // Stand-in for the ad network: rewarded videos, interstitials and the banner. Nothing is shown; an
-// ad "loads" after loadSeconds when the network has one to give (hasFill), and "showing" one raises
+// ad "loads" after loadSeconds when the network has one of its kind to give (hasVideoFill,
+// hasInterstitialFill) and the device is online, and "showing" one raises
 // admobEvent as an ad would: opened, then (for a video watched to the end) reword, then closed.
 using UnityEngine;
 using UnityEngine.Events;
@@ -11,7 +12,8 @@ public class admobManager : MonoBehaviour
 {
     public static admobManager instance { get; private set; }
 
-    public bool hasFill = true;
+    public bool hasVideoFill = true;
+    public bool hasInterstitialFill = true;
     public float loadSeconds = 1f;
     public float adSeconds = 2f;
 
@@ -25,7 +27,7 @@ public class admobManager : MonoBehaviour
         instance = this;
     }
 
-    public void loadVideo() { load(() => videoLoaded = true); }
+    public void loadVideo() { load(hasVideoFill, () => videoLoaded = true); }
     public bool isloadedVideo() { return videoLoaded; }
     public void showVideo()
     {
@@ -34,7 +36,7 @@ public class admobManager : MonoBehaviour
         show(admob_type.video);
     }
 
-    public void loadInterstitial() { load(() => interstitialLoaded = true); }
+    public void loadInterstitial() { load(hasInterstitialFill, () => interstitialLoaded = true); }
     public bool isLoadedIntersticial() { return interstitialLoaded; }
     public void showInterstitial()
     {
@@ -45,7 +47,7 @@ public class admobManager : MonoBehaviour
 
     public void bannerSetActive(bool isActive) { isBannerShown = isActive; }
 
-    void load(System.Action loaded)
+    void load(bool hasFill, System.Action loaded)
     {
         if (Application.internetReachability == NetworkReachability.NotReachable || !hasFill) return;
         PlayerLoop.Schedule(loadSeconds, () => loaded());
