@@ -17,7 +17,15 @@ public partial class Scene
         string line;
         while ((line = input.ReadLine()) != null)
         {
-            if (!Command(line, output)) break;
+            // as in Unity, an exception in a script is logged and the game goes on
+            try
+            {
+                if (!Command(line, output)) break;
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("Exception: " + e);
+            }
         }
     }
 
