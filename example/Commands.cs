@@ -40,7 +40,7 @@ public partial class Scene
             case "tap":
                 var target = Active(arg, output);
                 if (target == null) break;
-                var data = new PointerEventData { pointerPress = target };
+                var data = new PointerEventData();
                 foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
                 foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
                 foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
@@ -49,7 +49,7 @@ public partial class Scene
             case "drag":
                 var dragged = Active(arg, output);
                 if (dragged == null) break;
-                var drag = new PointerEventData { pointerPress = dragged };
+                var drag = new PointerEventData();
                 foreach (var h in dragged.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(drag);
                 PlayerLoop.Frame();
                 foreach (var h in dragged.GetComponents<IDragHandler>()) h.OnDrag(drag);

@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
@@ -36,9 +35,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX, flipY;
-        public int sortingOrder;
     }
 
     /// <summary>An orthographic camera: viewport (0..1) to world and back around its position.</summary>
@@ -97,7 +93,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { parameters[id] = true; Fire(id, true); parameters.Remove(id); }
-        public void ResetTrigger(int id) { parameters.Remove(id); }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value)
         {
@@ -107,8 +102,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return parameters.TryGetValue(id, out var v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
 
         void Fire(int id, object value)
         {
@@ -126,10 +119,9 @@ namespace UnityEngine
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         readonly HashSet<Collider2D> touching = new HashSet<Collider2D>();
 
-        public void AddForce(Vector2 force) { velocity += force / mass * PlayerLoop.FrameSeconds; }
+        public void AddForce(Vector2 force) { velocity += force * PlayerLoop.FrameSeconds; }
 
         internal static void StepAll(float dt)
         {

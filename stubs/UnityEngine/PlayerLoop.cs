@@ -150,10 +150,8 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime = FrameSeconds)
         {
-            Time.frameCount++;
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = deltaTime;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
             RunStarts();
             foreach (var b in behaviours.ToArray())
                 if (b.started && b.isActiveAndEnabled) Lifecycle.Message(b, "Update");
@@ -206,8 +204,7 @@ namespace UnityEngine
             behaviours.Clear();
             timers.Clear();
             Input.keysDown.Clear();
-            Time.time = Time.unscaledTime = 0;
-            Time.timeScale = 1;
+            Time.time = 0;
             Resources.UnloadUnusedAssets();
         }
 
@@ -279,12 +276,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
