@@ -220,7 +220,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void HouseAdsFillTheStoreSlotsInOrder()
+    public void HouseAdsFillTheStoreSlotsInOrderAndStayHiddenWhenThereAreNone()
     {
         var scene = StartWith(0);
         Game.Run(scene, "tap storeBtn", "wait 0.1");
@@ -228,5 +228,17 @@ public class ShopTests
         Assert.Equal("ad_01", scene.Find<Image>("adIcon0").sprite.name);
         Assert.Equal("ad_02", scene.Find<Image>("adIcon1").sprite.name);
         Assert.False(Active(scene, "adIcon2"));
+
+        // no entries: the ad area stays hidden
+        scene = StartWith(0);
+        Game.Run(scene, "tap storeBtn");
+        var root = Resources.root;
+        Resources.root = Game.NewDataDir();
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Resources.root, "bunney"));
+        System.IO.File.WriteAllText(System.IO.Path.Combine(Resources.root, "bunney", "bunneyInfo.json"), "{\"cotents\": []}");
+        Game.Run(scene, "wait 0.1");
+        Resources.root = root;
+        Assert.False(Active(scene, "adWrap"));
+        Assert.False(Active(scene, "adIcon0"));
     }
 }

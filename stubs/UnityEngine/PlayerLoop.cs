@@ -49,12 +49,15 @@ namespace UnityEngine
         float waitUntil = -1;
         Coroutine waitingOn;
         internal bool endOfFrame, done;
+        // a routine that yields goes on in a later frame, as in Unity
+        internal int yieldFrame = -1;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
 
         /// <summary>Moves the routine on until it yields something not yet over.</summary>
         internal void Step()
         {
+            yieldFrame = PlayerLoop.frame;
             while (!done)
             {
                 if (waitUntil >= 0) { if (Time.time + 1e-4f < waitUntil) return; waitUntil = -1; }
@@ -147,9 +150,11 @@ namespace UnityEngine
         internal class Timer { public float at; public Component target; public string method; public Action action; }
         internal static readonly List<Timer> timers = new List<Timer>();
         public const float FrameSeconds = 1f / 30f;
+        internal static int frame;
 
         public static void Frame(float deltaTime = FrameSeconds)
         {
+            frame++;
             Time.deltaTime = deltaTime;
             Time.time += Time.deltaTime;
             RunStarts();
@@ -158,7 +163,7 @@ namespace UnityEngine
             Rigidbody2D.StepAll(Time.deltaTime);
             foreach (var b in behaviours.ToArray())
                 foreach (var c in b.coroutines.ToArray())
-                    if (!c.endOfFrame && b.coroutines.Contains(c)) c.Step();
+                    if (!c.endOfFrame && c.yieldFrame < frame && b.coroutines.Contains(c)) c.Step();
             foreach (var t in timers.Where(t => t.at <= Time.time + 1e-4f).ToArray())
             {
                 timers.Remove(t);
