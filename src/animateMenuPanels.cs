@@ -33,7 +33,7 @@ public class animateMenuPanels : MonoBehaviour
     /// <summary>
     /// 一つだけ開く
     /// </summary>
-    public void open(menuPanel panel)
+    void open(menuPanel panel)
     {
         foreach (var other in panels)
         {
