@@ -49,7 +49,7 @@ public partial class Scene
         // story gallery: the main page (storyPanel's icons) and the sub page, with tabs and depth buttons
         var stories = Panel<storyPanel>("storyPanel", canvas);
         var mainPage = Make("mainStoryPage", stories.transform);
-        stories.storyPrefab = Icons<storyPanelIcons>("storyIcon", mainPage, 3);
+        stories.storyPrefab = Icons<storyPanelIcons>("storyIcon", mainPage, 5);
         var subPage = Make("subStoryPage", stories.transform, typeof(subStoryPanel));
         var sub = subPage.GetComponent<subStoryPanel>();
         Set(sub, "storyPanel", stories);

@@ -24,9 +24,9 @@ public class FoundationTests
         Assert.Equal(3, save.buyFlyerCount);
         Assert.Equal(new[] { 0, 1 }, save.mangaIndex.OrderBy(x => x));
         Assert.Equal(new[] { 0, 1 }, save.endShareChara.Keys.OrderBy(x => x));
-        // level 1: the food and item goals, then its complete row
-        Assert.Equal(2, save.levelAryIndex[(int)levelDataGoal.complete]);
-        Assert.Equal(new[] { (int)levelDataGoal.item, (int)levelDataGoal.food }, save.levelGoalCount.Keys.OrderBy(x => x));
+        // level 1: the food, chara and item goals, then its complete row
+        Assert.Equal(3, save.levelAryIndex[(int)levelDataGoal.complete]);
+        Assert.Equal(new[] { (int)levelDataGoal.chara, (int)levelDataGoal.item, (int)levelDataGoal.food }, save.levelGoalCount.Keys.OrderBy(x => x));
 
         // a new version is noticed once, and update_firstFixed writes the loaded save back
         Game.Start(dir, "--version", "1.1");
@@ -49,6 +49,8 @@ public class FoundationTests
         var scene = Game.Start(Game.NewDataDir());
         Assert.Equal("とじる", nekoLangs.COMMON_CLOSE.load());
         var japaneseLogo = scene.Find<Image>("titleLogo").sprite;
+        // a label whose id the texts don't hold keeps its text
+        Scene.Set(scene.Find<langTxtLoader>("titleLabel"), "meta", new valsara.lang.langMeta(999));
 
         Game.Run(scene, "lang 1", "tap langBtn");
 
@@ -59,7 +61,6 @@ public class FoundationTests
         var version = scene.Find<Text>("versionLabel");
         Assert.Equal("Roboto", version.font.name);
         Assert.Equal(16, version.fontSize);
-        // id 142 is missing in English: the label keeps its text
         Assert.Equal("ねこの部屋", scene.Find<Text>("titleLabel").text);
         var logo = scene.Find<Image>("titleLogo").sprite;
         Assert.NotSame(japaneseLogo, logo);

@@ -51,8 +51,8 @@ public class ShopTests
         Assert.Equal("90", scene.Find<Text>("coinBalance").text);
         Assert.Contains("popUpCoins: 所持コイン 90", Game.Run(scene, "show"));
         Assert.Equal("アイテムを買ったよ", scene.Find<Text>("commentTxt").text);
-        // the tutorial step counts the purchase toward the item goal, which unlocks item 1
-        Assert.True(save.hasItem.ContainsKey(1));
+        // the tutorial step counts the purchase toward the item goal, which unlocks sub story 0
+        Assert.True(save.hasSubStory.ContainsKey(0));
 
         Game.Run(scene, "tap itemPopUpBuy");
         Assert.Equal(itemSituation.SET, save.itemSituation[0]);
@@ -124,8 +124,8 @@ public class ShopTests
         Assert.Equal(itemSituation.DISABLE, save.itemSituationFor2[2]);
         Assert.Equal("room_02", scene.Find<SpriteRenderer>("room").sprite.name);
         Assert.Equal(750, gameManager.instance.money);
-        // the room purchase counted toward the item goal, which unlocks item 1
-        Assert.True(save.hasItem.ContainsKey(1));
+        // the room purchase counted toward the item goal, which unlocks sub story 0
+        Assert.True(save.hasSubStory.ContainsKey(0));
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class ShopTests
         Assert.Equal(itemSituation.DISABLE, save.foodSituation[1]);
         Assert.Equal(20, gameManager.instance.money);
         Assert.Equal("food_02_empty", scene.Find<SpriteRenderer>("bowl1_1").sprite.name);
-        Assert.True(save.hasItem.ContainsKey(1));
+        Assert.True(save.hasSubStory.ContainsKey(0));
         Game.Run(scene, "tap storeBtn", "tap foodIcon1");
         Assert.False(scene.Find<Button>("foodPopUpBuy").interactable);
     }
@@ -159,31 +159,46 @@ public class ShopTests
 
         // one goal met: its first reward only, no level-up
         data.checkLevelUp(levelDataGoal.food, 2);
-        Assert.True(data.saveObj.hasFood.ContainsKey(1));
+        Assert.True(data.saveObj.hasItem.ContainsKey(0));
         Assert.Equal(0, data.saveObj.nowLevel);
         Assert.False(Active(scene, "levelUpPopUp"));
+        data.checkLevelUp(levelDataGoal.chara, 10);
+        Assert.Equal(20, gameManager.instance.money);
 
+        // the last goal: the complete row's unlocks; level 1's complete row (row 3) ends the tutorial
         data.checkLevelUp(levelDataGoal.item, 1);
         Assert.Equal(1, data.saveObj.nowLevel);
-        Assert.True(data.saveObj.hasItemFor2.ContainsKey(1));
+        Assert.True(data.saveObj.hasItem.ContainsKey(1));
         Assert.True(data.saveObj.hasStory[1]);
+        Assert.False(data.saveObj.hasTutorial);
         Assert.True(stopped);
         Game.Run(scene, "wait 1");
         var shown = Game.Run(scene, "show");
         Assert.Contains("levelUpGoal: " + nekoLangs.LEVEL_LEVEL_BEFORE.load() + "01" + nekoLangs.LEVEL_LEVEL_AFTER.load(), shown);
-        Assert.Contains("levelUpUnlock0Txt: " + nekoLangs.LEVEL_UNLOCK_TABLE.load(), shown);
+        Assert.Contains("levelUpUnlock0Txt: " + nekoLangs.LEVEL_UNLOCK_ITEM.load(), shown);
         Assert.Contains("levelUpStoryBtnTxt: " + nekoLangs.SHOW_STORY.load(), shown);
         Game.Run(scene, "tap levelUpClose");
         Assert.False(stopped);
         Assert.False(Active(scene, "levelUpPopUp"));
 
-        data.checkLevelUp(levelDataGoal.table, 2, false);
+        data.checkLevelUp(levelDataGoal.item, 1);
+        data.checkLevelUp(levelDataGoal.chara, 6);
         Assert.Equal(2, data.saveObj.nowLevel);
-        Assert.Equal(50, gameManager.instance.money);
+        Assert.True(data.saveObj.hasItemFor2.ContainsKey(1));
         Game.Run(scene, "wait 1", "tap levelUpClose");
-        data.checkLevelUp(levelDataGoal.chara, 2);
+        data.checkLevelUp(levelDataGoal.table, 2, false);
+        Assert.Equal(70, gameManager.instance.money);
+        data.checkLevelUp(levelDataGoal.chara, 10);
         Assert.Equal(3, data.saveObj.nowLevel);
-        Assert.True(data.saveObj.hasInterior.ContainsKey(2));
+        Game.Run(scene, "wait 1", "tap levelUpClose");
+        data.checkLevelUp(levelDataGoal.chara, 15);
+        data.checkLevelUp(levelDataGoal.item, 1);
+        Assert.Equal(4, data.saveObj.nowLevel);
+        Game.Run(scene, "wait 1", "tap levelUpClose", "tap sharePopUpClose");
+        data.checkLevelUp(levelDataGoal.food, 8);
+        data.checkLevelUp(levelDataGoal.chara, 20);
+        Assert.Equal(5, data.saveObj.nowLevel);
+        Assert.True(data.saveObj.hasInterior.ContainsKey(0));
         Game.Run(scene, "wait 1");
         Assert.Equal(nekoLangs.LEVEL_LEVEL_ALL_CLEAR.load(), scene.Find<Text>("levelUpGoal").text);
         Game.Run(scene, "tap levelUpClose", "wait 3");
@@ -216,7 +231,8 @@ public class ShopTests
         dataManager.instance.addItemData(contentsType.chara, 4);
         Game.Run(scene, "wait 0.1");
         Assert.False(Active(scene, "subStoryPopUp"));
-        Assert.Equal(3, save.hasSubStory.Count);
+        // sub story 0 came from level 1's item goal (the purchase of item 3)
+        Assert.Equal(new[] { 0, 1, 2, 5 }, save.hasSubStory.Keys.OrderBy(x => x));
     }
 
     [Fact]

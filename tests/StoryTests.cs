@@ -16,6 +16,7 @@ public class StoryTests
         bool? stopped = null;
         gameManager.instance.stopTimeEvent.AddListener(isStop => stopped = isStop);
         dataManager.instance.checkLevelUp(levelDataGoal.food, 2);
+        dataManager.instance.checkLevelUp(levelDataGoal.chara, 10);
         dataManager.instance.checkLevelUp(levelDataGoal.item, 1);
         Game.Run(scene, "wait 1", "tap levelUpStoryBtn");
 
@@ -54,7 +55,7 @@ public class StoryTests
         var scene = Game.Start(Game.NewDataDir());
         dataManager.instance.addItemData(contentsType.subStory, 1);
         Game.Run(scene, "tap storyBtn");
-        Assert.Equal("9", scene.Find<Text>("totalStoryCount").text);
+        Assert.Equal("11", scene.Find<Text>("totalStoryCount").text);
         Assert.Equal("1", scene.Find<Image>("storyIcon0").sprite.name);
         Assert.Equal(1, Badges(scene, "storyIcon0"));
         Assert.Equal("2", scene.Find<Image>("subStoryIcon1").sprite.name);
@@ -130,17 +131,18 @@ public class StoryTests
         Assert.True(save.endReview);
         Assert.Equal("My own localised message", VoxelBusters.NativePlugins.NPSettings.Utility.RateMyApp.Message);
 
-        // after story 4 the share pop-up, after story 3 the review pop-up: each pays once done
+        // closing the level-up of story 4 (row 15) brings the share pop-up, of story 3 (row 12) the review
+        // pop-up: each pays once done
         save.endSocialShare = save.endReview = false;
         var levelUp = scene.Find<levelUpPopUp>("levelUpPopUp");
-        levelUp.setContents(new status_level.Param { level = 4, release = new[] { levelDataGoal.story, levelDataGoal.empty }, release_count = new[] { 4, 0 } });
+        levelUp.init(15);
         Game.Run(scene, "wait 1", "tap levelUpClose");
         Assert.Contains(string.Format(nekoLangs.SHARE_GET_COIN_CONTENT.load(), 100), scene.Find<Text>("sharePopUpMsg").text);
         Game.Run(scene, "tap sharePopUpShare", "tap lineBtn", "wait 1.1");
         Assert.Equal(100, gameManager.instance.money);
         Assert.Equal(nekoLangs.LANG_SHARE_GET_COIN_END.load(), yesNobox.instance.mainTxt.text);
 
-        levelUp.setContents(new status_level.Param { level = 3, release = new[] { levelDataGoal.story, levelDataGoal.empty }, release_count = new[] { 3, 0 } });
+        levelUp.init(12);
         Game.Run(scene, "wait 1", "tap levelUpClose");
         Assert.Contains(string.Format(nekoLangs.HYOUKA_GET_COIN_CONTENT.load(), 100), scene.Find<Text>("sharePopUpMsg").text);
         Game.Run(scene, "tap sharePopUpShare");
