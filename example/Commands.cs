@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The commands of the start, one a line: tap NAME, drag NAME, wait SECONDS, show, lang INDEX, back,
+/// The commands of the start, one a line: tap NAME, drag NAME, wait SECONDS, show [NAME], lang INDEX, back,
 /// pause, resume, quit.
 /// </summary>
 public partial class Scene
@@ -61,6 +61,12 @@ public partial class Scene
                 PlayerLoop.Wait(float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
             case "show":
+                if (arg.Length > 0)
+                {
+                    var shown = Active(arg, output);
+                    if (shown != null) output.WriteLine(Describe(shown));
+                    break;
+                }
                 foreach (var text in root.GetComponentsInChildren<Text>())
                     output.WriteLine(Path(text.transform) + ": " + (text.text ?? "").Replace("\n", "\\n"));
                 break;
@@ -92,6 +98,15 @@ public partial class Scene
         var found = GameObject.Find(name);
         if (found == null) output.WriteLine("no active object named " + name);
         return found;
+    }
+
+    /// <summary>Its place among its siblings (the last is drawn in front) and, for a Text, its text, font and size.</summary>
+    static string Describe(GameObject go)
+    {
+        var line = Path(go.transform) + ": sibling " + go.transform.GetSiblingIndex() + " of " + go.transform.parent.childCount;
+        var text = go.GetComponent<Text>();
+        if (text != null) line += ", text \"" + text.text + "\", font " + (text.font == null ? "none" : text.font.name) + ", size " + text.fontSize;
+        return line;
     }
 
     static string Path(Transform t)

@@ -120,12 +120,12 @@ public partial class Scene
     {
         var contents = Make(name, pool, typeof(T)).GetComponent<T>();
         contents.popUp = frame;
+        var buy = Make(name + "Buy", contents.transform, typeof(Button)).GetComponent<Button>();
         foreach (var field in new[] { "nameTxt", "discTxt", "priceTxt", "shareBtnTxt" })
-            if (Has(contents, field)) Set(contents, field, Label(name + field.Substring(0, 1).ToUpper() + field.Substring(1), contents.gameObject, ""));
+            if (Has(contents, field)) Set(contents, field, Label(name + field.Substring(0, 1).ToUpper() + field.Substring(1), field == "shareBtnTxt" ? buy.gameObject : contents.gameObject, ""));
         if (Has(contents, "sprite")) Set(contents, "sprite", Make(name + "Sprite", contents.transform, typeof(Image)).GetComponent<Image>());
         if (Has(contents, "buyBtnSprite")) Set(contents, "buyBtnSprite", Make(name + "BuySprite", contents.transform, typeof(Image)).GetComponent<Image>());
         if (Has(contents, "mySituationSprite")) Set(contents, "mySituationSprite", Sprites("btn_sale", "btn_buy", "btn_set", "btn_disable"));
-        var buy = Make(name + "Buy", contents.transform, typeof(Button)).GetComponent<Button>();
         if (Has(contents, "buyBtn")) Set(contents, "buyBtn", buy);
         else if (Has(contents, "shareBtn")) Set(contents, "shareBtn", buy);
         else contents.btn = buy;

@@ -46,11 +46,11 @@ public partial class Scene
         skip.tag = "afterReadBtn";
         Resources.RegisterPrefab("empty/tutorial/afterReadBtn", skip);
 
-        // story gallery: the main page (storyPanel's icons) and the sub page, with tabs and depth buttons
+        // story gallery: the sub page, then the main page (storyPanel's icons) in front of it, with tabs and depth buttons
         var stories = Panel<storyPanel>("storyPanel", canvas);
+        var subPage = Make("subStoryPage", stories.transform, typeof(subStoryPanel));
         var mainPage = Make("mainStoryPage", stories.transform);
         stories.storyPrefab = Icons<storyPanelIcons>("storyIcon", mainPage, 5);
-        var subPage = Make("subStoryPage", stories.transform, typeof(subStoryPanel));
         var sub = subPage.GetComponent<subStoryPanel>();
         Set(sub, "storyPanel", stories);
         sub.storyPrefab = Icons<storyPanelIcons>("subStoryIcon", subPage, 6);

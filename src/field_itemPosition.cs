@@ -217,6 +217,11 @@ public class field_itemPosition : MonoBehaviour, IPointerClickHandler
         }
         if (charas.Contains(playChara)) playChara = null;
         if (charas.Contains(waitChara)) waitChara = null;
+        if (playChara == null && waitChara != null)
+        {
+            setAndStartMoveChara(waitChara, string.Empty, new GameObject[0]);
+            waitChara = null;
+        }
 
         if (charas.Length > 0)
         {

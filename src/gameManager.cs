@@ -76,8 +76,12 @@ public class gameManager : MonoBehaviour
     void Start()
     {
         showMoney();
+        resumeFlyerCountDown();
+    }
 
-        // 無料チラシの待ち時間の続き(閉じていた間の分は進める)
+    // 無料チラシの待ち時間の続き(閉じていた間の分は進める)
+    void resumeFlyerCountDown()
+    {
         var flyerTime = dataManager.instance.systemSaveObj.freeFlayerTime;
         if (flyerTime > 0)
         {
@@ -303,6 +307,7 @@ public class gameManager : MonoBehaviour
         else
         {
             setCloseToOpenSeconds();
+            resumeFlyerCountDown();
         }
     }
 }

@@ -21,6 +21,7 @@ public class langDefaultTxtLoader : MonoBehaviour{
 	// Use this for initialization
 	void Start () {
 		SingletonMonoBehaviour<languageManager>.Instance.OnChangeLangage += this.changeLang;
+		this.changeFont();
 	}
 	/// <summary>
 	/// Only the font and size change. The arguments are not used.

@@ -47,11 +47,11 @@ public class storyPanel : menuPanel
     {
         admobManager.instance.bannerSetActive(false);
 
+        gameManager.instance.showStory(icon.myID);
         if (dataManager.instance.saveObj.hasStory[icon.myID])
         {
             gameManager.instance.newEvent.Invoke(contentsType.story, icon.myID, false);
         }
-        gameManager.instance.showStory(icon.myID);
     }
 
     /// <summary>
@@ -59,11 +59,11 @@ public class storyPanel : menuPanel
     /// </summary>
     public void showSubStory(int id)
     {
+        gameManager.instance.showSubStory(id);
         if (dataManager.instance.saveObj.hasSubStory[id])
         {
             gameManager.instance.newEvent.Invoke(contentsType.subStory, id, false);
         }
-        gameManager.instance.showSubStory(id);
     }
 
     void newIconEvent(contentsType type, int id, bool isShow)

@@ -35,6 +35,11 @@ public class FlyerTests
         Game.Run(scene, "wait 1", "tap flyerBtn");
         Assert.Contains("flyerTime: 04:5", Game.Run(scene, "show"));
         Assert.False(scene.Find<Button>("freeFlyerBtn").interactable);
+        // time away counts down the cooldown on resume
+        Game.Run(scene, "pause");
+        dataManager.instance.systemSaveObj.closeAppTime = DateTime.Now.AddSeconds(-35).ToString("o");
+        Game.Run(scene, "resume");
+        Assert.InRange(dataManager.instance.systemSaveObj.freeFlayerTime, 260, 265);
         dataManager.instance.systemSaveObj.freeFlayerTime = 1;
         Game.Run(scene, "wait 2.1");
         Assert.False(Active("flyerCountDown"));

@@ -78,6 +78,11 @@ public class FoundationTests
         Game.Run(scene, "lang 0", "tap langBtn");
         Assert.Equal("とじる", close.text);
         Assert.Equal("ざぶとん", dataManager.instance.itemState.param[0].name);
+
+        // started in English, the version label has the English font and size from the start
+        scene = Game.Start(Game.NewDataDir(), "--lang", "English");
+        Assert.Equal("Roboto", scene.Find<Text>("versionLabel").font.name);
+        Assert.Equal(16, scene.Find<Text>("versionLabel").fontSize);
     }
 
     [Fact]

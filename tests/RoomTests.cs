@@ -141,6 +141,23 @@ public class RoomTests
     }
 
     [Fact]
+    public void TimeAwayForOneVisitPaysThePlayingCatAndTheWaitingCatMovesUp()
+    {
+        var scene = StartRoom();
+        fieldSean.instance.PlayTime = 20;
+        Place(scene, 0, 0);
+        var cats = new[] { Cat(scene, 1), Cat(scene, 1) };
+        Game.Run(scene, "wait 4");
+        Assert.Equal(scene.Find<Transform>("itemPos0Wait").position, cats[1].transform.position);
+
+        Game.Run(scene, "pause");
+        dataManager.instance.systemSaveObj.closeAppTime = DateTime.Now.AddSeconds(-30).ToString("o");
+        Game.Run(scene, "resume", "wait 1");
+        Assert.False(cats[0]);
+        Assert.Equal(scene.Find<Transform>("itemPos0Play").position, cats[1].transform.position);
+    }
+
+    [Fact]
     public void ACatTakesAFreePositionThenAWaitingSlotThenAnInteriorElseWalksOff()
     {
         var scene = StartRoom();

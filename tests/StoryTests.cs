@@ -62,17 +62,23 @@ public class StoryTests
         Assert.Equal(1, Badges(scene, "subStoryIcon1"));
         Assert.False(scene.Find<Button>("storyIcon1").interactable);
 
+        // a first read from the gallery: no back button until the last page
         Game.Run(scene, "tap subStoryIcon1");
         Assert.Equal(0, Badges(scene, "subStoryIcon1"));
         Assert.False(dataManager.instance.saveObj.hasSubStory[1]);
         Assert.Equal("sub_1_0", scene.Find<Image>("storyImg").sprite.name);
-        Game.Run(scene, "tap storyBackBtn");
+        Assert.False(Active("storyBackWrap"));
+        Game.Run(scene, "tap storyView", "tap storyBackBtn");
+        Game.Run(scene, "tap storyIcon0");
+        Assert.False(Active("storyBackWrap"));
+        Game.Run(scene, "tap storyView", "tap storyView", "tap storyBackBtn");
 
+        // the main page starts in front; each tab or depth tap sends a page back in turn
+        Assert.True(scene.Find<Transform>("mainStoryPage").GetSiblingIndex() > scene.Find<Transform>("subStoryPage").GetSiblingIndex());
         Game.Run(scene, "tap mainStoryTab");
         Assert.Equal(0, scene.Find<Transform>("mainStoryPage").GetSiblingIndex());
         Game.Run(scene, "tap subStoryTab");
         Assert.Equal(0, scene.Find<Transform>("subStoryPage").GetSiblingIndex());
-        // the depth buttons send the other page back in turn
         Game.Run(scene, "tap subDepthBtn");
         Assert.Equal(0, scene.Find<Transform>("mainStoryPage").GetSiblingIndex());
         Game.Run(scene, "tap mainDepthBtn");
@@ -99,6 +105,7 @@ public class StoryTests
         Assert.Equal(gameManager.instance.CharaSharePrice, gameManager.instance.money);
         Assert.True(dataManager.instance.saveObj.endShareChara[0]);
         Assert.False(Active("charaPopUpBuy"));
+        Assert.False(Active("charaPopUpShareBtnTxt"));
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "shared")));
 
         // a failed share (its image is missing) pays nothing
