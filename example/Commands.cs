@@ -103,7 +103,8 @@ public partial class Scene
     /// <summary>Its place among its siblings (the last is drawn in front) and, for a Text, its text, font and size.</summary>
     static string Describe(GameObject go)
     {
-        var line = Path(go.transform) + ": sibling " + go.transform.GetSiblingIndex() + " of " + go.transform.parent.childCount;
+        var parent = go.transform.parent;
+        var line = Path(go.transform) + (parent == null ? ": at the scene's top" : ": sibling " + go.transform.GetSiblingIndex() + " of " + parent.childCount);
         var text = go.GetComponent<Text>();
         if (text != null) line += ", text \"" + text.text + "\", font " + (text.font == null ? "none" : text.font.name) + ", size " + text.fontSize;
         return line;

@@ -33,9 +33,9 @@ public partial class Scene
             for (int j = 0; j < points[i].Length; j++) Point(wraps[i] + j, wrap, points[i][j]);
         }
 
-        // food bowls: table 1 and table 2, two bowls each
+        // food bowls: tables 1 to 3, two bowls each
         var foodManager = Make("foodManager", field.transform, typeof(field_setFood)).GetComponent<field_setFood>();
-        var tables = new GameObject[2];
+        var tables = new GameObject[3];
         for (int t = 0; t < tables.Length; t++)
         {
             tables[t] = Make("table" + (t + 1), foodManager.transform);

@@ -30,6 +30,7 @@ public class FlyerTests
         Assert.False(Active("flyerPanel"));
         Assert.True(scene.Find<clickAddChara>("clickAddChara").isStartAutoSpown);
         Assert.Single(GameObject.FindGameObjectsWithTag("chara"));
+        Assert.Contains("chara(Clone): at the scene's top", Game.Run(scene, "show chara(Clone)"));
         Assert.InRange(dataManager.instance.systemSaveObj.freeFlayerTime, 298, 300);
 
         Game.Run(scene, "wait 1", "tap flyerBtn");

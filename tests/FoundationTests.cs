@@ -41,6 +41,9 @@ public class FoundationTests
         Game.Start(dir, "--version", "1.1", "--reset");
         Assert.True(dataManager.instance.isFirstAcessApp);
         Assert.Equal(0, gameManager.instance.money);
+        // the start makes a data folder that isn't there yet, as the device has one before any script runs
+        Game.Start(Path.Combine(dir, "not-made"), "--reset");
+        Assert.True(dataManager.instance.isFirstAcessApp);
     }
 
     [Fact]

@@ -106,6 +106,7 @@ public class ShopTests
         Assert.Equal(nekoLangs.ITEM_POP2_CANT_BUY_THIS_TABLE.load(), yesNobox.instance.mainTxt.text);
         Assert.Equal(1000, gameManager.instance.money);
         Assert.Equal(itemSituation.SALE, save.itemSituationFor2[5]);
+        Assert.False(Active(scene, "table3"));
         Game.Run(scene, "tap yesBtn", "tap popUpCloseBtn");
 
         dataManager.instance.addItemData(contentsType.item2, 1);
@@ -126,6 +127,11 @@ public class ShopTests
         Assert.Equal(750, gameManager.instance.money);
         // the room purchase counted toward the item goal, which unlocks sub story 0
         Assert.True(save.hasSubStory.ContainsKey(0));
+
+        // table 3 after table 2: its bowls come out and are filled by a tap
+        Game.Run(scene, "tap popUpCloseBtn", "tap storeBtn", "tap item2Icon5", "tap item2PopUpBuy", "tap bowl3_2");
+        Assert.Equal(3, save.tableCount);
+        Assert.Equal(2, scene.Find<field_food>("bowl3_2").getEatCount());
     }
 
     [Fact]
