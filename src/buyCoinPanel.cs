@@ -51,7 +51,7 @@ public class buyCoinPanel : menuPanel {
                 return;
             });
         }
-        else {
+        else if (gameManager.USE_IAP) {
             showContentTxt();
         }
     }

@@ -35,8 +35,8 @@ public class charaPanel : menuPanel {
 
         //もっているキャラを歩行画像で表示される様に！
         foreach (int id in dataManager.instance.saveObj.hasChara.Keys) {
-            // Stops the whole loop, not just this character, at the first icon already shown.
-            if (charaPrefab[id].item.activeInHierarchy) return;
+            // A character whose icon is already shown is skipped.
+            if (charaPrefab[id].item.activeInHierarchy) continue;
             charaPrefab[id].ItemSprite.sprite = dataManager.instance.loadSprite(contentsType.chara, dataManager.instance.charaSprite.chara[dataManager.instance.charaState.param[id].sprite].walkImgName[0]);
             charaPrefab[id].item.SetActive(true);
             charaPrefab[id].btn.interactable = true;

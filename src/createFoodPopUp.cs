@@ -56,8 +56,7 @@ public class createFoodPopUp : popUpContents {
         nameTxt.text = dataManager.instance.foodState.param[itemKey].name;
         discTxt.text = dataManager.instance.foodState.param[itemKey].disc;
         priceTxt.text = dataManager.instance.foodState.param[itemKey].price.ToString("#,0");
-        // The displayed sprite is looked up through itemState, not foodState, for this key.
-        sprite.sprite = dataManager.instance.loadSprite(contentsType.food, dataManager.instance.foodState.param[dataManager.instance.itemState.param[itemKey].sprite].foodImgName);
+        sprite.sprite = dataManager.instance.loadSprite(contentsType.food, dataManager.instance.foodState.param[itemKey].foodImgName);
 
         // foodID comes from the row's sprite field, while the situation shown below is read with
         // itemKey; the two agree only when they are equal.

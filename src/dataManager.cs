@@ -531,8 +531,9 @@ public class dataManager: MonoBehaviour
         var obj = loadScriptableObject<valsara.inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.chara, sb.ToString());
         
         // The result follows the bundle's order, not the order of the names. Names missing from
-        // the bundle shorten the array, and an empty result makes ary[0] throw.
+        // the bundle shorten the array; when none is there, each name is loaded below.
         ary = obj.sprites.Where(x => name.Any(y => y == x.name)).ToArray();
+        if (ary.Length == 0) ary = new Sprite[name.Length];
       }
     }
 

@@ -34,7 +34,7 @@ public class field_coin : MonoBehaviour {
 		rigid.bodyType = RigidbodyType2D.Dynamic;
 		col.isTrigger = false;
 		//上に飛び出させる
-		rigid.AddForce (transform.position += new Vector3 (0.3f, 2, 0));
+		rigid.AddForce (new Vector3 (0.3f, 2, 0));
 	}
 
 	//　コインの衝突判定

@@ -30,6 +30,9 @@ public class field_interior_ghost : MonoBehaviour {
     public static List<field_interior_ghost> cacheObj = new List<field_interior_ghost>();
 	bool isUseGhost = false;
 	bool isGoToItemAnimation = false;
+	bool isStopTime = false;
+	// The flight update catchChara chose; null before a catch and after arrival or exit.
+	UnityEngine.Events.UnityAction moveUpdate;
 
 	float ADD_ONCE = 0.03f; //　１の増加量
 	readonly int ANIM_SHOW = Animator.StringToHash("showGhost");
@@ -94,6 +97,7 @@ public class field_interior_ghost : MonoBehaviour {
 
 	//　アニメーション停止処理
 	void stopTime(bool isStop) {
+		isStopTime = isStop;
 		//ゴースト無効だから何もしない
 		if (!isUseGhost) {
 			// Free pooled ghosts must not get their update re-added.
@@ -103,8 +107,11 @@ public class field_interior_ghost : MonoBehaviour {
 		//それぞれアニメーションに登録
 		if (isStop) {
 			gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoItem);
-		} else {
-			gameManager.instance.myUpdate.AddListener (myUpdateForGotoItem);
+			gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoOutSide);
+		} else if (moveUpdate != null) {
+			// Removed first so a second resume does not add it twice.
+			gameManager.instance.myUpdate.RemoveListener (moveUpdate);
+			gameManager.instance.myUpdate.AddListener (moveUpdate);
 		}
 	}
 
@@ -162,6 +169,7 @@ public class field_interior_ghost : MonoBehaviour {
 		//ある程度それらが接近したら終了
 		if (dis < 0.15f) {
 			gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoItem);
+			moveUpdate = null;
             //到着した後に行うイベント
 			if (OnPutChara != null) {
 				OnPutChara ();
@@ -225,6 +233,7 @@ public class field_interior_ghost : MonoBehaviour {
 				OnEndMove = null;
 				//アップデート削除
 				gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoOutSide);
+				moveUpdate = null;
 				//スプライト削除
 				charaRender.sprite = null;
 
@@ -253,12 +262,16 @@ public class field_interior_ghost : MonoBehaviour {
 		StartCoroutine (fieldSean.instance.delay (0.5f, () => {
             if (isGoToItemAnimation){
             // アイテムゲット時
-                gameManager.instance.myUpdate.AddListener(myUpdateForGotoItem);
+                moveUpdate = myUpdateForGotoItem;
             }else{
             // ただ逃げていくとき
-                gameManager.instance.myUpdate.AddListener(myUpdateForGotoOutSide);
+                moveUpdate = myUpdateForGotoOutSide;
                 // Only the exit route checks the screen edge; the item route ends on arrival.
                 StartCoroutine(_outOfScreenDestroyChara());
+            }
+            // While time is stopped, stopTime adds it on resume.
+            if (!isStopTime) {
+                gameManager.instance.myUpdate.AddListener(moveUpdate);
             }
         }));
 	}
@@ -290,6 +303,7 @@ public class field_interior_ghost : MonoBehaviour {
 		//update止める
 		gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoItem);
 		gameManager.instance.myUpdate.RemoveListener (myUpdateForGotoOutSide);
+		moveUpdate = null;
 
 		//コルーチンを止めて停止スプライトに変更
 		StopAllCoroutines();

@@ -114,6 +114,7 @@ public class levelUpPopUp : MonoBehaviour {
 					if (storyID == gameManager.instance.sharaServiceSecondStoryID && !dataManager.instance.saveObj.hasStory[gameManager.instance.sharaServiceSecondStoryID]) {
 						showGoalObj[i].SetActive(false);
 						storyBtn.gameObject.SetActive(false);
+						goalTxt = string.Empty;
 					}
 					break;
 				case levelDataGoal.money:

@@ -84,8 +84,7 @@ public class storePanel : menuPanel
             if (i >= dataManager.instance.itemStateFor2.param.Count) continue;
 
             itemPrefab2[i].myID = dataManager.instance.itemStateFor2.param[i].sprite;
-            // Unlike the other catalogues, the sprite is looked up by loop index i, not by myID.
-            itemPrefab2[i].ItemSprite.sprite = tmpSprites.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[i].spriteImgIcon);
+            itemPrefab2[i].ItemSprite.sprite = tmpSprites.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[itemPrefab2[i].myID].spriteImgIcon);
             itemPrefab2[i].price.text = dataManager.instance.itemStateFor2.param[itemPrefab2[i].myID].price.ToString("#,0");
             itemPrefab2[i].tapIcon.AddListener(clickIconFor2);
         }

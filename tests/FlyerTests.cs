@@ -121,6 +121,11 @@ public class FlyerTests
         Game.Run(scene, "tap coinPanelClose", "tap coinBtn");
         Assert.Equal(nekoLangs.ERRO_CANT_CONNECT.load(), NativeMessenger.lastAlert);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // with IAP turned off the panel opens empty
+        gameManager.USE_IAP = false;
+        try { Game.Run(StartFlyer(), "tap coinBtn"); }
+        finally { gameManager.USE_IAP = true; }
     }
 
     [Fact]

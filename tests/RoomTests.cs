@@ -193,13 +193,22 @@ public class RoomTests
         var ghost = field_interior_ghost.cacheObj.Single();
         Game.Run(scene, "wait 4");
         Assert.StartsWith("02_05_0", Sprite(scene, "interior0Left"));
+        // names missing from the cat's bundle are loaded one by one
+        Assert.Equal(2, dataManager.instance.loadSprites(contentsType.chara, new[] { "01_05_07", "01_05_08" }).Length);
 
         gameManager.instance.stopTime(true);
         Game.Run(scene, "wait 5");
         Assert.True(spot.HasChara);
         gameManager.instance.stopTime(false);
-        Game.Run(scene, "wait 4");
+        Game.Run(scene, "wait 2.5");
         Assert.False(spot.HasChara);
+        var x = ghost.transform.position.x;
+        gameManager.instance.stopTime(true);
+        Game.Run(scene, "wait 1");
+        Assert.Equal(x, ghost.transform.position.x);
+        gameManager.instance.stopTime(false);
+        Game.Run(scene, "wait 1");
+        Assert.InRange(x - ghost.transform.position.x, 3.5f, 4.5f);
         Game.Run(scene, "wait 8");
         Assert.False(ghost.gameObject.activeSelf);
         Assert.Same(ghost, field_interior_ghost.Create(1, Vector2.zero, Vector2.one));
@@ -215,6 +224,7 @@ public class RoomTests
         Assert.Equal(RigidbodyType2D.Kinematic, coin.GetComponent<Rigidbody2D>().bodyType);
         Assert.InRange(coin.transform.position.y, -3.6f, -3.2f);
         coin.moveToPos(new Vector2(0.1f, 0.95f));
+        Assert.InRange(coin.transform.position.x, 0f, 0.1f);
         Assert.True(coin.isMove);
         Game.Run(scene, "wait 1");
         Assert.False(coin.gameObject.activeSelf);

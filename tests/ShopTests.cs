@@ -140,7 +140,10 @@ public class ShopTests
         var scene = StartWith(50);
         var save = dataManager.instance.saveObj;
         dataManager.instance.addItemData(contentsType.food, 1);
-        Game.Run(scene, "tap storeBtn", "tap foodIcon1", "tap foodPopUpBuy");
+        dataManager.instance.itemState.param[1].sprite = 0;
+        Game.Run(scene, "tap storeBtn", "tap foodIcon1");
+        Assert.Equal("food_02", scene.Find<Image>("foodPopUpSprite").sprite.name);
+        Game.Run(scene, "tap foodPopUpBuy");
         Assert.Equal(itemSituation.SALE, save.foodSituation[1]);
         Assert.Equal(50, gameManager.instance.money);
         Assert.False(scene.Find<popUp>("popUp").gameObject.activeSelf);

@@ -115,6 +115,13 @@ public class StoryTests
         Application.streamingAssetsPath = assets;
         Assert.Equal(gameManager.instance.CharaSharePrice, gameManager.instance.money);
         Assert.False(dataManager.instance.saveObj.endShareChara[1]);
+
+        // an icon already shown at the first opening is skipped; later cats still appear
+        scene = Game.Start(Game.NewDataDir());
+        scene.Find<Transform>("charaIcon0Item").gameObject.SetActive(true);
+        Game.Run(scene, "tap charaBtn");
+        dataManager.instance.addItemData(contentsType.chara, 1);
+        Assert.Equal("02_02_01", scene.Find<Image>("charaIcon1").sprite.name);
     }
 
     [Fact]
@@ -155,5 +162,11 @@ public class StoryTests
         Game.Run(scene, "tap sharePopUpShare");
         Assert.Equal(200, gameManager.instance.money);
         Assert.True(save.endReview);
+
+        // level 3 (row 9) offers story 2, the share story, in no row once it has been read
+        save.hasStory[2] = false;
+        levelUp.init(9);
+        Assert.False(Active("levelUpUnlock0"));
+        Assert.True(Active("levelUpUnlock1"));
     }
 }
