@@ -223,8 +223,8 @@ public class RoomTests
         Game.Run(scene, "wait 3");
         Assert.Equal(RigidbodyType2D.Kinematic, coin.GetComponent<Rigidbody2D>().bodyType);
         Assert.InRange(coin.transform.position.y, -3.6f, -3.2f);
-        coin.moveToPos(new Vector2(0.1f, 0.95f));
         Assert.InRange(coin.transform.position.x, 0f, 0.1f);
+        coin.moveToPos(new Vector2(0.1f, 0.95f));
         Assert.True(coin.isMove);
         Game.Run(scene, "wait 1");
         Assert.False(coin.gameObject.activeSelf);
