@@ -42,7 +42,7 @@ public class charaPanel : menuPanel {
             charaPrefab[id].btn.interactable = true;
             // A true value marks a character not yet viewed, which gets a "new" badge.
             if (dataManager.instance.saveObj.hasChara[id] == true) {
-                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
                 newIcon.transform.SetParent(charaPrefab[id].gameObject.transform, false);
             }
 
@@ -60,7 +60,7 @@ public class charaPanel : menuPanel {
         // badges tagged "new".
         if (isShow == true) {
             getCharaCount.text = dataManager.instance.saveObj.hasChara.Count.ToString();
-            GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+            GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
             newIcon.transform.SetParent(charaPrefab[id].gameObject.transform, false);
             charaPrefab[id].ItemSprite.sprite = dataManager.instance.loadSprite(contentsType.chara, dataManager.instance.charaSprite.chara[dataManager.instance.charaState.param[id].sprite].walkImgName[0]);
             charaPrefab[id].item.SetActive(true);

@@ -829,7 +829,7 @@ public class dataManager: MonoBehaviour
       case levelDataGoal.item: contents_type = contentsType.item; break;
       case levelDataGoal.food: contents_type = contentsType.food; break;
       case levelDataGoal.table:
-      case levelDataGoal.@field:
+      case levelDataGoal.field:
       case levelDataGoal.room:
       // Table, field and room rewards are all item2 rows. Their sub-type comes from item2's type
       // column (1 table, 2 room, 3 field).
@@ -912,7 +912,7 @@ public class dataManager: MonoBehaviour
           }
           else if(nowType == 3)
           {
-            analyticsGoal = levelDataGoal.@field.ToString();
+            analyticsGoal = levelDataGoal.field.ToString();
           }
           
           analyticsContent = itemStateFor2.param[contentID].name;

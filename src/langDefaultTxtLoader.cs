@@ -56,7 +56,7 @@ public class langDefaultTxtLoader : MonoBehaviour{
 		}
         this.txtRender.font = finalFont;
         // Rounds down. For example, 25 × 0.9 = 22.5 becomes 22.
-        this.txtRender.fontSize = Mathf.FloorToInt((float)this.originalFontSize * size);
+        this.txtRender.fontSize = Mathf.FloorToInt(this.originalFontSize * size);
 	}
 
 }

@@ -60,6 +60,6 @@ public class langTxtLoader : MonoBehaviour, IAutolangTxtLoader{
 		}
         this.txtRender.font = finalFont;
         // Rounds down. For example, 30 × 0.8 = 24, and 25 × 0.9 = 22.5 becomes 22.
-        this.txtRender.fontSize = Mathf.FloorToInt((float)this.originalFontSize * size);
+        this.txtRender.fontSize = Mathf.FloorToInt(this.originalFontSize * size);
 	}
 }
