@@ -109,8 +109,7 @@ public class buyCoinPanel : menuPanel {
                 // Drops any parenthesised suffix from the store name, splitting on both ASCII and
                 // full-width opening parentheses.
                 string[] strAry = itemName.Split(split, System.StringSplitOptions.RemoveEmptyEntries);
-                string itemName2 = strAry[0];
-                buyCoinContents[i].itemNameTxt.text = itemName2;
+                buyCoinContents[i].itemNameTxt.text = strAry[0];
                 string price = IAPManager.instance.itemPrices[gameKey];
                 if (SingletonMonoBehaviour<languageManager>.Instance.langage == SystemLanguage.Japanese) {
                     // Appends the yen suffix only when the localized price carries neither 円 nor

@@ -560,9 +560,7 @@ public class dataManager: MonoBehaviour
     sb.Append(name);
 
     // Returns null when nothing of type T is at the path; callers dereference the result directly.
-    var obj = Resources.Load<T>(sb.ToString());
-
-    return obj;
+    return Resources.Load<T>(sb.ToString());
   }
 
   /// <summary>

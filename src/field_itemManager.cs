@@ -98,8 +98,7 @@ public class field_itemManager : MonoBehaviour {
             // This is the number of play cycles that fit into the time the game was closed. For
             // example, 600 s with a PlayTime of 60 gives 10. destroyChara returns how many of the
             // remaining cycles it used.
-            int maxCount = Mathf.FloorToInt(gameManager.instance.closeToOpenSeconds / fieldSean.instance.PlayTime);
-            int totalCount = maxCount;
+            int totalCount = Mathf.FloorToInt(gameManager.instance.closeToOpenSeconds / fieldSean.instance.PlayTime);
 
             foreach (var item in dataManager.instance.saveObj.hasItemPos.Keys)
             {

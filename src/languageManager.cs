@@ -113,8 +113,7 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
 	public string getTxt(valsara.lang.langMeta meta)
 	{
 	    // Matches by id only. The first match wins, and the result is null when the id is absent.
-	    var txt = this.txtContents.contents.Where(x => x.meta.isSameObj(meta)).Select(x => x.txt).FirstOrDefault();
-		return txt;
+	    return this.txtContents.contents.Where(x => x.meta.isSameObj(meta)).Select(x => x.txt).FirstOrDefault();
 	}
 	private void loadTxtData()
 	{
@@ -134,8 +133,7 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
 	public Sprite getSprite(string spriteName)
 	{
 	    // Matches by name, so each language's sprite set must use the same sprite names.
-	    var sprite = this.spriteContents.sprites.Where(x => x.name == spriteName).FirstOrDefault();
-		return sprite;
+	    return this.spriteContents.sprites.Where(x => x.name == spriteName).FirstOrDefault();
 	}
 	private void loadSpriteData()
 	{
