@@ -73,13 +73,13 @@ public class createInteriorPopUp : popUpContents {
         }
 
 
-        sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance
+        sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance
                                                                   .loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.interior, "icon");
         nameTxt.text = dataManager.instance.interiorState.param[itemKey].name;
         discTxt.text = dataManager.instance.interiorState.param[itemKey].disc;
         priceTxt.text = dataManager.instance.interiorState.param[itemKey].price.ToString("#,0");
         // First throws if no icon sprite carries the name given by spriteImgIcon.
-        sprite.sprite = acsSpirtes.sprites.First(x => x.name == dataManager.instance.interiorState.param[itemKey].spriteImgIcon);
+        sprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.interiorState.param[itemKey].spriteImgIcon);
 
 
         interiorID = dataManager.instance.interiorState.param[itemKey].sprite;

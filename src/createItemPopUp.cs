@@ -88,9 +88,9 @@ public class createItemPopUp : popUpContents {
         discTxt.text = dataManager.instance.itemState.param[itemKey].disc;
         priceTxt.text = dataManager.instance.itemState.param[itemKey].price.ToString("#,0");
 
-        sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance
+        sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance
                                                                   .loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.item, "icon");
-        sprite.sprite = acsSpirtes.sprites.First(x => x.name == dataManager.instance.itemState.param[itemKey].spriteImg);
+        sprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.itemState.param[itemKey].spriteImg);
 
         // Resets the character strip scroll to the left edge for each item.
         charaRect.horizontalNormalizedPosition = 0;

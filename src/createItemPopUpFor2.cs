@@ -96,12 +96,12 @@ public class createItemPopUpFor2 : popUpContents {
         }
 
 
-        sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance
+        sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance
                                                                   .loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.item2, "icon");
         nameTxt.text = dataManager.instance.itemStateFor2.param[itemKey].name;
         discTxt.text = dataManager.instance.itemStateFor2.param[itemKey].disc;
         priceTxt.text = dataManager.instance.itemStateFor2.param[itemKey].price.ToString("#,0");
-        sprite.sprite = acsSpirtes.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[itemKey].spriteImg);
+        sprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[itemKey].spriteImg);
 
         
         itemID = dataManager.instance.itemStateFor2.param[itemKey].sprite;

@@ -138,45 +138,45 @@ public class dataManager: MonoBehaviour
     }
 
     // --- 文字列すべて日本語で
-    var lang = new langLoader<osumousan_main>();
+    var mainStoryLoader = new langLoader<osumousan_main>();
     // Every table is loaded through langLoader and handed back by callback. The fields stay null
     // until their callback has run.
-    lang.initarize(string.Format("{0}/main", resoucePath[(int)contentsType.story]),(obj)=>
+    mainStoryLoader.initarize(string.Format("{0}/main", resoucePath[(int)contentsType.story]),(obj)=>
     {
       mainStory = obj;
     });
 
-    var lang2 = new langLoader<osumousan_main>();
-    lang2.initarize(string.Format("{0}/sub", resoucePath[(int)contentsType.story]),(obj)=>
+    var subStoryLoader = new langLoader<osumousan_main>();
+    subStoryLoader.initarize(string.Format("{0}/sub", resoucePath[(int)contentsType.story]),(obj)=>
     {
       subStory = obj;
     });
-    var lang3 = new langLoader<status_item>();
-    lang3.initarize(resoucePath[(int)contentsType.item], (obj)=>
+    var itemLoader = new langLoader<status_item>();
+    itemLoader.initarize(resoucePath[(int)contentsType.item], (obj)=>
     {
       itemState = obj;
     });
 
-    var lang4 = new langLoader<status_itemFor2>();
-    lang4.initarize(resoucePath[(int)contentsType.item2], (obj)=>
+    var item2Loader = new langLoader<status_itemFor2>();
+    item2Loader.initarize(resoucePath[(int)contentsType.item2], (obj)=>
     {
       itemStateFor2 = obj;
     });
 
-    var lang5 = new langLoader<status_interior>();
-    lang5.initarize(resoucePath[(int)contentsType.interior], (obj)=>
+    var interiorLoader = new langLoader<status_interior>();
+    interiorLoader.initarize(resoucePath[(int)contentsType.interior], (obj)=>
     {
       interiorState = obj;
     });
 
-    var lang6 = new langLoader<status_chara>();
-    lang6.initarize(resoucePath[(int)contentsType.chara], (obj)=>
+    var charaLoader = new langLoader<status_chara>();
+    charaLoader.initarize(resoucePath[(int)contentsType.chara], (obj)=>
     {
       charaState = obj;
     });
 
-    var lang7 = new langLoader<status_food>();
-    lang7.initarize(resoucePath[(int)contentsType.food], (obj)=>
+    var foodLoader = new langLoader<status_food>();
+    foodLoader.initarize(resoucePath[(int)contentsType.food], (obj)=>
     {
       foodState = obj;
     });
@@ -185,8 +185,8 @@ public class dataManager: MonoBehaviour
 
     // Overwrites shareCharaTxt with language entries 96 and 97. Its length later decides how many
     // share characters setUpdefaultSaveData registers, so it must be set before that call.
-    var lang12 = new langTxtLoaderAry();
-    lang12.initarize(new langMeta[]
+    var shareTxtLoader = new langTxtLoaderAry();
+    shareTxtLoader.initarize(new langMeta[]
     {new langMeta(96),new langMeta(97),}
     , ref shareCharaTxt);
 
@@ -329,12 +329,12 @@ public class dataManager: MonoBehaviour
       saveObj.itemSituationFor2[0] = itemSituation.DISABLE;
 
       // はじめには畳を持っているようにする
-      var tmp = itemStateFor2.param.First(x => x.type == 2 && x.count == 1);
+      var firstRoom = itemStateFor2.param.First(x => x.type == 2 && x.count == 1);
       // The starting room is stored as false while still being SET, which marks it placed but not
       // bought.
-      saveObj.hasItemFor2[tmp.sprite] = false;
-      saveObj.itemSituationFor2[tmp.sprite] = itemSituation.SET;
-      saveObj.roomSpriteName = tmp.spriteImg;
+      saveObj.hasItemFor2[firstRoom.sprite] = false;
+      saveObj.itemSituationFor2[firstRoom.sprite] = itemSituation.SET;
+      saveObj.roomSpriteName = firstRoom.spriteImg;
 
       // はじめにある初めてのテレ
       saveObj.hasStory[0] = true;
@@ -675,18 +675,18 @@ public class dataManager: MonoBehaviour
   public void checkLevelUp(levelDataGoal type,int count,bool isAdd = true)
   {
     // count is a delta when isAdd is true, and the absolute value when isAdd is false.
-    var llType = (int)type;
+    var goalKey = (int)type;
 
     // もし初期化していなかったらキャンセル
-    if(!saveObj.levelGoalCount.ContainsKey(llType))
+    if(!saveObj.levelGoalCount.ContainsKey(goalKey))
     {
       return;
     }
 
-    var llIndex = saveObj.levelAryIndex[llType];
+    var rowIndex = saveObj.levelAryIndex[goalKey];
 
     // すでに条件を達成していたらキャンセル
-    if(saveObj.levelGoalCount[llType] >= levelState.param[llIndex].count)
+    if(saveObj.levelGoalCount[goalKey] >= levelState.param[rowIndex].count)
     {
       return;
     }
@@ -694,22 +694,22 @@ public class dataManager: MonoBehaviour
     // 数を変更する
     if(isAdd)
     {
-      saveObj.levelGoalCount[llType] += count;
+      saveObj.levelGoalCount[goalKey] += count;
     }
     else
     {
-      saveObj.levelGoalCount[llType] = count;
+      saveObj.levelGoalCount[goalKey] = count;
     }
     
     // 条件を達成したかチェック
     // 達成した
     var isSucceedGoal = false;
-    if(saveObj.levelGoalCount[llType] >= levelState.param[llIndex].count)
+    if(saveObj.levelGoalCount[goalKey] >= levelState.param[rowIndex].count)
     {
       // Meeting a single goal grants only release[0] of its own row. The rest of the row is
       // granted only at level-up.
-      comvertToContentsTypeAndAddItemData(levelState.param[llIndex].release[0],levelState.param[llIndex].release_count[0]);
-      gameManager.instance.levelStateEvent.Invoke(levelState.param[llIndex].goal,llIndex);
+      comvertToContentsTypeAndAddItemData(levelState.param[rowIndex].release[0],levelState.param[rowIndex].release_count[0]);
+      gameManager.instance.levelStateEvent.Invoke(levelState.param[rowIndex].goal,rowIndex);
 
       isSucceedGoal = true;
     }
@@ -757,13 +757,13 @@ public class dataManager: MonoBehaviour
     saveObj.nowLevel = levelState.param[nowLevel].level;
 
     // 各状態を開く
-    for (var tmp = 0; tmp < levelState.param[nowLevel].release.Length; tmp++)
+    for (var i = 0; i < levelState.param[nowLevel].release.Length; i++)
     {
-      if(levelState.param[nowLevel].release[tmp] == levelDataGoal.empty)
+      if(levelState.param[nowLevel].release[i] == levelDataGoal.empty)
       {
         continue;
       }
-      comvertToContentsTypeAndAddItemData(levelState.param[nowLevel].release[tmp],levelState.param[nowLevel].release_count[tmp]);
+      comvertToContentsTypeAndAddItemData(levelState.param[nowLevel].release[i],levelState.param[nowLevel].release_count[i]);
     }
 
     // レベルアップイベントを呼ぶ
@@ -789,13 +789,13 @@ public class dataManager: MonoBehaviour
     else
     {
       // まだ次に解放する条件が存在するので、それの初期値を突っ込む
-      for (var tmp = nowLevel + 1; tmp < levelState.param.Count; tmp++)
+      for (var nextRow = nowLevel + 1; nextRow < levelState.param.Count; nextRow++)
       {
-        var goal = levelState.param[tmp].goal;
+        var goal = levelState.param[nextRow].goal;
 
         if(goal == levelDataGoal.complete)
         {
-          saveObj.levelAryIndex[(int)levelDataGoal.complete] = tmp;
+          saveObj.levelAryIndex[(int)levelDataGoal.complete] = nextRow;
           break;
         }
 
@@ -809,7 +809,7 @@ public class dataManager: MonoBehaviour
 
         // 各条件のデータのキー値を作る。レベルアップ事に作っていく。
         saveObj.levelGoalCount[(int)goal] = nowCount;
-        saveObj.levelAryIndex[(int)goal] = tmp;
+        saveObj.levelAryIndex[(int)goal] = nextRow;
       }
     }
 

@@ -58,20 +58,20 @@ public class field_itemManager : MonoBehaviour {
         if (fieldSean.instance.CTP_playItemCount > 0)
         {
             // Splits CTP_playItemCount across item positions and gives the remainder to the first
-            // one. For example, 10 over 3 items gives amari 1 and show 3, so the shares are 4, 3,
-            // 3.
-            int amari = fieldSean.instance.CTP_playItemCount % dataManager.instance.saveObj.hasItemPos.Count;
-            int show = (fieldSean.instance.CTP_playItemCount - amari) / dataManager.instance.saveObj.hasItemPos.Count;
+            // one. For example, 10 over 3 items gives remainder 1 and perPosition 3, so the shares
+            // are 4, 3, 3.
+            int remainder = fieldSean.instance.CTP_playItemCount % dataManager.instance.saveObj.hasItemPos.Count;
+            int perPosition = (fieldSean.instance.CTP_playItemCount - remainder) / dataManager.instance.saveObj.hasItemPos.Count;
 
             for (int i = 0; i < hasItems.Count; i++)
             {
-                if (i == 0 && amari > 0)
+                if (i == 0 && remainder > 0)
                 {
-                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(show + amari);
+                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(perPosition + remainder);
                 }
                 else
                 {
-                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(show);
+                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(perPosition);
                 }
 
                 // One position is handled per frame to spread the work out.
@@ -117,18 +117,18 @@ public class field_itemManager : MonoBehaviour {
         {
             List<int> hasItems = new List<int>(dataManager.instance.saveObj.hasItemPos.Keys);
 
-            int amari = fieldSean.instance.CTP_playItemCount % dataManager.instance.saveObj.hasItemPos.Count;
-            int show = (fieldSean.instance.CTP_playItemCount - amari) / dataManager.instance.saveObj.hasItemPos.Count;
+            int remainder = fieldSean.instance.CTP_playItemCount % dataManager.instance.saveObj.hasItemPos.Count;
+            int perPosition = (fieldSean.instance.CTP_playItemCount - remainder) / dataManager.instance.saveObj.hasItemPos.Count;
 
             for (int i = 0; i < hasItems.Count; i++)
             {
                 if (i == 0)
                 {
-                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(show + amari);
+                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(perPosition + remainder);
                 }
                 else
                 {
-                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(show);
+                    positions[hasItems[i]].beforeHasLoadCharaPriceCount(perPosition);
                 }
 
                 yield return null;

@@ -43,7 +43,7 @@ public class storePanel : menuPanel
     {
         base.Awake();
 
-        var tmpSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.item, "icon");
+        var iconSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.item, "icon");
 
         //アイテム
         for (int i = 0; i < itemPrefab.Length; i++)
@@ -57,34 +57,34 @@ public class storePanel : menuPanel
             itemPrefab[i].myID = dataManager.instance.itemState.param[i].sprite;
             // First throws if no icon sprite carries this name, so every catalogue row needs a
             // matching sprite in the loaded set.
-            itemPrefab[i].ItemSprite.sprite = tmpSprites.sprites.First(x => x.name == dataManager.instance.itemState.param[itemPrefab[i].myID].spriteImg);
+            itemPrefab[i].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.itemState.param[itemPrefab[i].myID].spriteImg);
             // "#,0" puts in group separators and drops decimals, so 12345 shows as "12,345".
             itemPrefab[i].price.text = dataManager.instance.itemState.param[itemPrefab[i].myID].price.ToString("#,0");
             itemPrefab[i].tapIcon.AddListener(clickIcon);
         }
         popUp.tapBuyBtn.AddListener(clickBuyBtn);
 
-        tmpSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.interior, "icon");
+        iconSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.interior, "icon");
 
         for (int i = 0; i < interiorPrefab.Length; i++)
         {
             if (i >= dataManager.instance.interiorState.param.Count) continue;
 
             interiorPrefab[i].myID = dataManager.instance.interiorState.param[i].sprite;
-            interiorPrefab[i].ItemSprite.sprite = tmpSprites.sprites.First(x => x.name == dataManager.instance.interiorState.param[interiorPrefab[i].myID].spriteImgIcon);
+            interiorPrefab[i].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.interiorState.param[interiorPrefab[i].myID].spriteImgIcon);
             interiorPrefab[i].price.text = dataManager.instance.interiorState.param[interiorPrefab[i].myID].price.ToString("#,0");
             interiorPrefab[i].tapIcon.AddListener(clickInteriorIcon);
         }
         interiorPopUp.tapBuyBtn.AddListener(clickBuyInterior);
 
-        tmpSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.item2, "icon");
+        iconSprites = dataManager.instance.loadScriptableObject<inDirectoryCreateScriptable.sprite_inDirectoryCreateScriptable>(contentsType.item2, "icon");
 
         for (int i = 0; i < itemPrefab2.Length; i++)
         {
             if (i >= dataManager.instance.itemStateFor2.param.Count) continue;
 
             itemPrefab2[i].myID = dataManager.instance.itemStateFor2.param[i].sprite;
-            itemPrefab2[i].ItemSprite.sprite = tmpSprites.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[itemPrefab2[i].myID].spriteImgIcon);
+            itemPrefab2[i].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == dataManager.instance.itemStateFor2.param[itemPrefab2[i].myID].spriteImgIcon);
             itemPrefab2[i].price.text = dataManager.instance.itemStateFor2.param[itemPrefab2[i].myID].price.ToString("#,0");
             itemPrefab2[i].tapIcon.AddListener(clickIconFor2);
         }
@@ -134,8 +134,8 @@ public class storePanel : menuPanel
             // later sets it to false.
             if (dataManager.instance.saveObj.hasItem[item])
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(itemPrefab[item].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
+                newIcon.transform.SetParent(itemPrefab[item].gameObject.transform, false);
             }
         }
 
@@ -151,8 +151,8 @@ public class storePanel : menuPanel
 
             if (dataManager.instance.saveObj.hasInterior[item])
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(interiorPrefab[item].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
+                newIcon.transform.SetParent(interiorPrefab[item].gameObject.transform, false);
             }
         }
 
@@ -168,8 +168,8 @@ public class storePanel : menuPanel
 
             if (dataManager.instance.saveObj.hasItemFor2[item])
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(itemPrefab2[item].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
+                newIcon.transform.SetParent(itemPrefab2[item].gameObject.transform, false);
             }
         }
 
@@ -185,8 +185,8 @@ public class storePanel : menuPanel
 
             if (dataManager.instance.saveObj.hasFood[item])
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(foodPrefab[item].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
+                newIcon.transform.SetParent(foodPrefab[item].gameObject.transform, false);
             }
         }
 
@@ -228,8 +228,8 @@ public class storePanel : menuPanel
             {
                 // Unlike OnEnable, this path has no active check, so a second show event for the
                 // same id adds a second badge.
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(itemPrefab[id].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
+                newIcon.transform.SetParent(itemPrefab[id].gameObject.transform, false);
 
                 itemPrefab[id].item.SetActive(true);
                 // The price is shown unconditionally here, on the assumption that newly revealed
@@ -255,8 +255,8 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(interiorPrefab[id].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
+                newIcon.transform.SetParent(interiorPrefab[id].gameObject.transform, false);
 
                 interiorPrefab[id].item.SetActive(true);
                 interiorPrefab[id].price.gameObject.SetActive(true);
@@ -276,8 +276,8 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(itemPrefab2[id].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
+                newIcon.transform.SetParent(itemPrefab2[id].gameObject.transform, false);
 
                 itemPrefab2[id].item.SetActive(true);
                 itemPrefab2[id].price.gameObject.SetActive(true);
@@ -297,8 +297,8 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                var tmpNewIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
-                tmpNewIcon.transform.SetParent(foodPrefab[id].gameObject.transform, false);
+                var newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
+                newIcon.transform.SetParent(foodPrefab[id].gameObject.transform, false);
 
                 foodPrefab[id].item.SetActive(true);
                 foodPrefab[id].price.gameObject.SetActive(true);

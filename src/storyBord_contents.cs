@@ -125,7 +125,7 @@ public class storyBord_contents : MonoBehaviour
             }
 
             currentBalloonType = balloonType;
-            int num = 0;
+            int balloonIdx = 0;
 
             float revY =1f;
             // The letter a-d picks index 0-3, and a leading 3 or 4 adds 4. A leading 2 or 4
@@ -134,69 +134,69 @@ public class storyBord_contents : MonoBehaviour
             switch (balloonType)
             {
                 case "1_a":
-                    num = 0;
+                    balloonIdx = 0;
                     break;
                 case "2_a":
-                    num = 0;
+                    balloonIdx = 0;
                     revY = -1;
                     break;
                 case "3_a":
-                    num = 4;
+                    balloonIdx = 4;
                     break;
                 case "4_a":
-                    num = 4;
+                    balloonIdx = 4;
                     revY = -1;
                     break;
 
                 case "1_b":
-                    num = 1;
+                    balloonIdx = 1;
                     break;
                 case "2_b":
-                    num = 1;
+                    balloonIdx = 1;
                     revY = -1;
                     break;
                 case "3_b":
-                    num = 5;
+                    balloonIdx = 5;
                     break;
                 case "4_b":
-                    num = 5;
+                    balloonIdx = 5;
                     revY = -1;
                     break;
 
                 case "1_c":
-                    num = 2;
+                    balloonIdx = 2;
                     break;
                 case "2_c":
-                    num = 2;
+                    balloonIdx = 2;
                     revY = -1;
                     break;
                 case "3_c":
-                    num = 6;
+                    balloonIdx = 6;
                     break;
                 case "4_c":
-                    num = 6;
+                    balloonIdx = 6;
                     revY = -1;
                     break;
 
                 case "1_d":
-                    num = 3;
+                    balloonIdx = 3;
                     break;
                 case "2_d":
-                    num = 3;
+                    balloonIdx = 3;
                     revY = -1;
                     break;
                 case "3_d":
-                    num = 7;
+                    balloonIdx = 7;
                     break;
                 case "4_d":
-                    num = 7;
+                    balloonIdx = 7;
                     revY = -1;
                     break;
                 default:
                     Debug.LogError("そんなbaloonTypeないよ");
                     break;
             }
-            balloonObj = balloons[num].wrap;
+            balloonObj = balloons[balloonIdx].wrap;
 
             Vector3 localPos = balloonObj.localPosition;
 
@@ -204,7 +204,7 @@ public class storyBord_contents : MonoBehaviour
             // Mirrors around the parent's origin. For example, a default Y of 120 becomes -120.
             localPos.y = defaultBalloonTransfromY * revY;
             balloonObj.localPosition = localPos;
-            this.txt = balloons[num].txt;
+            this.txt = balloons[balloonIdx].txt;
         }
 
 

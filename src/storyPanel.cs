@@ -33,8 +33,8 @@ public class storyPanel : menuPanel
     // 解放されたお話のアイコン。まだ読んでいなければ new を付ける
     void showIcon(int id, bool isNew)
     {
-        sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance.loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.story, "iconMain");
-        storyPrefab[id].ItemSprite.sprite = acsSpirtes.sprites.First(x => x.name == (id + 1).ToString());
+        sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance.loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.story, "iconMain");
+        storyPrefab[id].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == (id + 1).ToString());
         storyPrefab[id].btn.interactable = true;
 
         if (isNew)

@@ -35,7 +35,7 @@ public class subStoryPanel : MonoBehaviour {
 	}
 
 	private void Start() {
-		sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance
+		sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance
 		                                                          .loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.story, "iconSub");
 
 		// Keys of hasSubStory are used directly as storyPrefab indexes, so every saved key must be
@@ -47,7 +47,7 @@ public class subStoryPanel : MonoBehaviour {
 
 			// Sprites are named one-based: key 0 uses the sprite named "1". First throws if no
 			// sprite has that name.
-			storyPrefab[itemKey].ItemSprite.sprite = acsSpirtes.sprites.First(x => x.name == (itemKey + 1)
+			storyPrefab[itemKey].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == (itemKey + 1)
 			                                                                       .ToString());
 
 			storyPrefab[itemKey].btn.interactable = true;
@@ -86,10 +86,10 @@ public class subStoryPanel : MonoBehaviour {
 			var child = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
 			child.transform.SetParent(storyPrefab[id].gameObject.transform, false);
 
-			sprite_inDirectoryCreateScriptable acsSpirtes = dataManager.instance
+			sprite_inDirectoryCreateScriptable iconSprites = dataManager.instance
 			                                                          .loadScriptableObject<sprite_inDirectoryCreateScriptable>(contentsType.story, "iconSub");
 			
-			storyPrefab[id].ItemSprite.sprite = acsSpirtes.sprites.First(x => x.name == (id + 1)
+			storyPrefab[id].ItemSprite.sprite = iconSprites.sprites.First(x => x.name == (id + 1)
 			                                                             .ToString());
 			storyPrefab[id].btn.interactable = true;
 			return;
