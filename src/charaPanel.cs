@@ -69,9 +69,9 @@ public class charaPanel : menuPanel {
         }
         else {
             dataManager.instance.saveObj.hasChara[id] = false;
-            foreach (Transform chile in charaPrefab[id].gameObject.transform) {
-                if (chile.tag == "new") {
-                    Destroy(chile.gameObject);
+            foreach (Transform child in charaPrefab[id].gameObject.transform) {
+                if (child.tag == "new") {
+                    Destroy(child.gameObject);
                 }
             }
         }

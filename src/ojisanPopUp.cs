@@ -50,9 +50,9 @@ public class ojisanPopUp : MonoBehaviour {
             pageSetActive(false);
         });
         for (int i=0;i< btns.Length;i++){
-            int count = i;
+            int idx = i;
             btns[i].btn.onClick.AddListener(() => {
-                clickBtn(count);
+                clickBtn(idx);
             });
         }
 

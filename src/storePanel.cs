@@ -126,9 +126,9 @@ public class storePanel : menuPanel
             itemPrefab[item].item.SetActive(true);
             itemPrefab[item].btn.interactable = true;
             // Anything other than SALE counts as owned: a check mark replaces the price.
-            var b = !(dataManager.instance.saveObj.itemSituation[item] == itemSituation.SALE);
-            itemPrefab[item].completeObj.SetActive(b);
-            itemPrefab[item].price.gameObject.SetActive(!b);
+            var isOwned = !(dataManager.instance.saveObj.itemSituation[item] == itemSituation.SALE);
+            itemPrefab[item].completeObj.SetActive(isOwned);
+            itemPrefab[item].price.gameObject.SetActive(!isOwned);
 
             // The dictionary value means "still marked new", not ownership. Clicking the icon
             // later sets it to false.
@@ -145,9 +145,9 @@ public class storePanel : menuPanel
 
             interiorPrefab[item].item.SetActive(true);
             interiorPrefab[item].btn.interactable = true;
-            var b = !(dataManager.instance.saveObj.interiorSituation[item] == itemSituation.SALE);
-            interiorPrefab[item].completeObj.SetActive(b);
-            interiorPrefab[item].price.gameObject.SetActive(!b);
+            var isOwned = !(dataManager.instance.saveObj.interiorSituation[item] == itemSituation.SALE);
+            interiorPrefab[item].completeObj.SetActive(isOwned);
+            interiorPrefab[item].price.gameObject.SetActive(!isOwned);
 
             if (dataManager.instance.saveObj.hasInterior[item])
             {
@@ -162,9 +162,9 @@ public class storePanel : menuPanel
 
             itemPrefab2[item].item.SetActive(true);
             itemPrefab2[item].btn.interactable = true;
-            var b = !(dataManager.instance.saveObj.itemSituationFor2[item] == itemSituation.SALE);
-            itemPrefab2[item].completeObj.SetActive(b);
-            itemPrefab2[item].price.gameObject.SetActive(!b);
+            var isOwned = !(dataManager.instance.saveObj.itemSituationFor2[item] == itemSituation.SALE);
+            itemPrefab2[item].completeObj.SetActive(isOwned);
+            itemPrefab2[item].price.gameObject.SetActive(!isOwned);
 
             if (dataManager.instance.saveObj.hasItemFor2[item])
             {
@@ -179,9 +179,9 @@ public class storePanel : menuPanel
 
             foodPrefab[item].item.SetActive(true);
             foodPrefab[item].btn.interactable = true;
-            var b = !(dataManager.instance.saveObj.foodSituation[item] == itemSituation.SALE);
-            foodPrefab[item].completeObj.SetActive(b);
-            foodPrefab[item].price.gameObject.SetActive(!b);
+            var isOwned = !(dataManager.instance.saveObj.foodSituation[item] == itemSituation.SALE);
+            foodPrefab[item].completeObj.SetActive(isOwned);
+            foodPrefab[item].price.gameObject.SetActive(!isOwned);
 
             if (dataManager.instance.saveObj.hasFood[item])
             {
@@ -243,11 +243,11 @@ public class storePanel : menuPanel
                 // panel opens.
                 dataManager.instance.saveObj.hasItem[id] = false;
 
-                foreach (Transform n in itemPrefab[id].gameObject.transform)
+                foreach (Transform child in itemPrefab[id].gameObject.transform)
                 {
                     // Destroy is deferred to the end of the frame, so removing children while
                     // iterating the transform does not disturb the enumeration.
-                    if (n.tag == "new") Destroy(n.gameObject);
+                    if (child.tag == "new") Destroy(child.gameObject);
                 }
             }
         }
@@ -266,9 +266,9 @@ public class storePanel : menuPanel
             {
                 dataManager.instance.saveObj.hasInterior[id] = false;
 
-                foreach (Transform n in interiorPrefab[id].gameObject.transform)
+                foreach (Transform child in interiorPrefab[id].gameObject.transform)
                 {
-                    if (n.tag == "new") Destroy(n.gameObject);
+                    if (child.tag == "new") Destroy(child.gameObject);
                 }
             }
         }
@@ -287,9 +287,9 @@ public class storePanel : menuPanel
             {
                 dataManager.instance.saveObj.hasItemFor2[id] = false;
 
-                foreach (Transform n in itemPrefab2[id].gameObject.transform)
+                foreach (Transform child in itemPrefab2[id].gameObject.transform)
                 {
-                    if (n.tag == "new") Destroy(n.gameObject);
+                    if (child.tag == "new") Destroy(child.gameObject);
                 }
             }
         }
@@ -308,9 +308,9 @@ public class storePanel : menuPanel
             {
                 dataManager.instance.saveObj.hasFood[id] = false;
 
-                foreach (Transform n in foodPrefab[id].gameObject.transform)
+                foreach (Transform child in foodPrefab[id].gameObject.transform)
                 {
-                    if (n.tag == "new") Destroy(n.gameObject);
+                    if (child.tag == "new") Destroy(child.gameObject);
                 }
             }
         }

@@ -80,11 +80,11 @@ public class storyPanel : menuPanel
         }
 
         dataManager.instance.saveObj.hasStory[id] = false;
-        foreach (Transform tag in storyPrefab[id].gameObject.transform)
+        foreach (Transform child in storyPrefab[id].gameObject.transform)
         {
-            if (tag.tag == "new")
+            if (child.tag == "new")
             {
-                Destroy(tag.gameObject);
+                Destroy(child.gameObject);
             }
         }
     }

@@ -97,9 +97,9 @@ public class subStoryPanel : MonoBehaviour {
 		// A false event marks the sub-story as seen and removes every child tagged "new".
 		dataManager.instance.saveObj.hasSubStory[id] = false;
 
-		foreach (Transform tag in storyPrefab[id].gameObject.transform) {
-			if (tag.tag == "new") {
-				Destroy(tag.gameObject);
+		foreach (Transform child in storyPrefab[id].gameObject.transform) {
+			if (child.tag == "new") {
+				Destroy(child.gameObject);
 			}
 		}
 	}
